@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class Test02 : MonoBehaviour
+{
+	public Transform obj;
+
+	private void Start()
+	{
+		// Logs the angle between the two forward vectors, 0 to 180 degrees.
+		Debug.Log(Vector3.Angle(base.gameObject.transform.forward, obj.forward));
+	}
+
+	private void Update()
+	{
+	}
+}
