@@ -1,0 +1,38 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// The queue at a stop. Each spline of positionCurvySpline leads to one place in the line; the
+/// component stays enabled until the stop is done and the stand is hidden.
+/// </summary>
+public class StandInLine : MonoBehaviour
+{
+    public List<CurvySpline> positionCurvySpline = new List<CurvySpline>();
+
+    /// <summary>
+    /// The places in the line, the last point of each queue spline, in spline order.
+    /// </summary>
+    public List<Transform> targetPosition = new List<Transform>();
+
+    /// <summary>
+    /// Rebuilds the queue splines and takes the end of each as a place in the line.
+    /// </summary>
+    public void FillTargetPosition()
+    {
+        targetPosition.Clear();
+        for (int i = 0; i < positionCurvySpline.Count; i++)
+        {
+            positionCurvySpline[i].RefreshImmediately(true, true, false);
+            targetPosition.Add(positionCurvySpline[i].LastVisibleControlPoint.Transform);
+        }
+    }
+
+    /// <summary>
+    /// Hides the stand; the disabled component marks the stop's queue as finished.
+    /// </summary>
+    public void HideSwat()
+    {
+        gameObject.SetActive(false);
+        enabled = false;
+    }
+}

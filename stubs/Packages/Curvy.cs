@@ -1,0 +1,180 @@
+// Small working replacement of the Curvy spline package: only the members this game calls.
+// A spline is the polyline through its child transforms (its control points, in sibling order),
+// with positions read afresh on each call; TF is the distance along it divided by its Length.
+using System.Collections.Generic;
+using UnityEngine;
+
+public enum CurvyClamping
+{
+    Clamp,
+    Loop,
+    PingPong
+}
+
+// Marks a child transform of a CurvySpline as a control point.
+public class CurvySplineSegment : MonoBehaviour
+{
+    public Transform Transform => transform;
+}
+
+public class CurvySpline : MonoBehaviour
+{
+    readonly List<CurvySplineSegment> points = new List<CurvySplineSegment>();
+
+    // The children, re-read on each call; a child without a CurvySplineSegment gets one.
+    public IList<CurvySplineSegment> ControlPoints
+    {
+        get
+        {
+            points.Clear();
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                var child = transform.GetChild(i);
+                var segment = child.GetComponent<CurvySplineSegment>();
+                if (segment == null)
+                    segment = child.gameObject.AddComponent<CurvySplineSegment>();
+                points.Add(segment);
+            }
+            return points;
+        }
+    }
+
+    public int ControlPointCount => ControlPoints.Count;
+
+    public CurvySplineSegment LastVisibleControlPoint
+    {
+        get
+        {
+            var list = ControlPoints;
+            return list.Count > 0 ? list[list.Count - 1] : null;
+        }
+    }
+
+    public bool IsInitialized => ControlPointCount > 1;
+
+    public float Length
+    {
+        get
+        {
+            var p = Positions();
+            float length = 0;
+            for (int i = 1; i < p.Count; i++)
+                length += Vector3.Distance(p[i - 1], p[i]);
+            return length;
+        }
+    }
+
+    public void RefreshImmediately(bool controlPoints, bool segments, bool skipIfInitialized)
+    {
+        var unused = ControlPoints;
+    }
+
+    public float TFToDistance(float tf)
+    {
+        return Mathf.Clamp01(tf) * Length;
+    }
+
+    public float DistanceToTF(float distance)
+    {
+        float length = Length;
+        return length > 0 ? Mathf.Clamp01(distance / length) : 0;
+    }
+
+    // Moves tf by fDistance in TF units along dir and returns the position there.
+    public Vector3 MoveFast(ref float tf, ref int direction, float fDistance, CurvyClamping clamping)
+    {
+        tf = Clamp(tf + fDistance * direction, ref direction, clamping);
+        return Interpolate(tf);
+    }
+
+    // Moves tf by distance in world units along dir and returns the position there.
+    public Vector3 MoveBy(ref float tf, ref int direction, float distance, CurvyClamping clamping)
+    {
+        float length = Length;
+        return MoveFast(ref tf, ref direction, length > 0 ? distance / length : 0, clamping);
+    }
+
+    public Vector3 MoveByLengthFast(ref float tf, ref int direction, float distance, CurvyClamping clamping)
+    {
+        return MoveBy(ref tf, ref direction, distance, clamping);
+    }
+
+    // The rotation looking along the polyline at tf.
+    public Quaternion GetOrientationFast(float tf)
+    {
+        var p = Positions();
+        int segment;
+        float f;
+        if (!Locate(p, tf, out segment, out f))
+            return Quaternion.identity;
+        return Quaternion.LookRotation(p[segment + 1] - p[segment], Vector3.up);
+    }
+
+    Vector3 Interpolate(float tf)
+    {
+        var p = Positions();
+        if (p.Count == 0)
+            return transform.position;
+        int segment;
+        float f;
+        if (!Locate(p, tf, out segment, out f))
+            return p[0];
+        return Vector3.Lerp(p[segment], p[segment + 1], f);
+    }
+
+    List<Vector3> Positions()
+    {
+        var result = new List<Vector3>();
+        foreach (var point in ControlPoints)
+            result.Add(point.transform.position);
+        return result;
+    }
+
+    // Finds the segment (of non-zero length) holding tf and the fraction within it.
+    static bool Locate(List<Vector3> p, float tf, out int segment, out float f)
+    {
+        segment = -1;
+        f = 0;
+        float length = 0;
+        for (int i = 1; i < p.Count; i++)
+            length += Vector3.Distance(p[i - 1], p[i]);
+        if (length <= 0)
+            return false;
+        float rest = Mathf.Clamp01(tf) * length;
+        for (int i = 0; i + 1 < p.Count; i++)
+        {
+            float d = Vector3.Distance(p[i], p[i + 1]);
+            if (d <= 0)
+                continue;
+            segment = i;
+            f = Mathf.Clamp01(rest / d);
+            if (rest <= d)
+                break;
+            rest -= d;
+        }
+        return true;
+    }
+
+    static float Clamp(float tf, ref int direction, CurvyClamping clamping)
+    {
+        switch (clamping)
+        {
+            case CurvyClamping.Loop:
+                return tf - Mathf.Floor(tf);
+            case CurvyClamping.PingPong:
+                if (tf > 1)
+                {
+                    direction = -direction;
+                    return Mathf.Clamp01(2 - tf);
+                }
+                if (tf < 0)
+                {
+                    direction = -direction;
+                    return Mathf.Clamp01(-tf);
+                }
+                return tf;
+            default:
+                return Mathf.Clamp01(tf);
+        }
+    }
+}
