@@ -359,6 +359,19 @@ namespace UnityEngine
             return (T)map[original];
         }
 
+        /// <summary>As Unity's serializer does, a script's serialized lists, arrays and strings start empty, not null.</summary>
+        internal static void InitSerialized(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t.Namespace?.StartsWith("UnityEngine") != true; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.GetValue(c) != null) continue;
+                    if (f.FieldType == typeof(string)) f.SetValue(c, "");
+                    else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                }
+        }
+
         static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
         {
             var go = new GameObject(source.name) { tag = source.tag, layer = source.layer };

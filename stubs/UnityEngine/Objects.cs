@@ -78,6 +78,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.Attach(this);
             components.Add(c);
+            Host.InitSerialized(c);
             Host.ComponentAdded(c);
             return c;
         }
