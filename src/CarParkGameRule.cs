@@ -419,12 +419,12 @@ public class CarParkGameRule : MonoBehaviour {
     }
     
 
-    public void ShowSkipButton(NotificationCenter.Notification note)
+    public void ShowSkipButton(NotificationCenter.Notification note = null)
     {
         uiCtrl.ToggleSkipButton(true);
     }
     
-    public void HideSkipButton(NotificationCenter.Notification note)
+    public void HideSkipButton(NotificationCenter.Notification note = null)
     {
         uiCtrl.ToggleSkipButton(false);
     }

@@ -86,7 +86,7 @@ public class DancePeople : MonoBehaviour
         return time / walkForwardSpeed;
     }
 
-    public void WalkToTarget(Transform[] points,bool startWalk,bool getOn,bool standInLine, bool disableObjectFinishGetOn = true)
+    public void WalkToTarget(Transform[] points,bool startWalk = false,bool getOn = false,bool standInLine = false, bool disableObjectFinishGetOn = true)
     {
         nowPoint = 0;
         walkPoints = points;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Scanning;
 /// <summary>
 /// Editor context menus save and restore the car start and the final parking point.
 /// </summary>
