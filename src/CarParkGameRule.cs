@@ -394,6 +394,7 @@ public class CarParkGameRule : MonoBehaviour {
     {
         userCar.canControl = false;
         currentParkingMission = (BusParkMission)note.sender;
+        ToggleActionCameraView(ActionFlags.StandInLine);
 
         // The queue view is shown for showStandInLineDuration seconds in scaled time before
         // boarding begins.

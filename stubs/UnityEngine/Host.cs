@@ -76,7 +76,11 @@ namespace UnityEngine
         /// <summary>A fresh engine: no objects, resources, prefs, time or counters (for tests).</summary>
         public static void Reset()
         {
-            foreach (var go in objects.ToList()) go.destroyed = true;
+            foreach (var go in objects.ToList())
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             resources.Clear();
             pendingAwake.Clear();
