@@ -62,6 +62,7 @@ public static class Shell
 
     static string Click(string objectName, string method, string arg)
     {
+        Host.RunFrame();
         GameObject go = GameObject.Find(objectName);
         if (go == null) return "no active object named " + objectName;
         var menu = go.GetComponents<MonoBehaviour>().SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))

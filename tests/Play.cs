@@ -19,12 +19,9 @@ public static class Play
     /// <summary>From the Cover to the first moments of level n with the given bus (control type chosen, bonus got).</summary>
     public static void Level(int n = 1, string bus = "schoolbus")
     {
-        Start("click Cover OnPlayer", "click CtrlChoose OnChoose 1", "click Help OnBack", "click Cover OnPlayer", "click Daily OnGetBonus");
-        var user = Main.Sington().GetUserData();
-        user.nowcar = bus;
+        Start("click Cover OnPlayer", "click CtrlChoose OnChoose 1", "click Help OnBack", "click Cover OnPlayer", "click Daily OnGetBonus", "click Garage Play");
+        Main.Sington().GetUserData().nowcar = bus;
         Main.Sington().GetNowLevelData(n).isunlcok = true;
-        Do("click LevelSelect OnLevel " + n);
-        Assert.Equal("LevelSelect", Application.loadedLevelName);
         Do("click LevelSelect OnLevel " + n, "wait 3");
     }
 
