@@ -14,7 +14,12 @@ public static class Play
         return Do(commands);
     }
 
-    public static string Do(params string[] commands) => commands.Select(Shell.Run).LastOrDefault();
+    public static string Do(params string[] commands)
+    {
+        string answer = null;
+        foreach (string command in commands) answer = Shell.Run(command);
+        return answer;
+    }
 
     /// <summary>From the Cover to the first moments of level n with the given bus (control type chosen, bonus got).</summary>
     public static void Level(int n = 1, string bus = "schoolbus")
