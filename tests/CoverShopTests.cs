@@ -20,6 +20,16 @@ public class CoverShopTests
     }
 
     [Fact]
+    public void Wrong_commands_are_answered_and_the_run_goes_on()
+    {
+        Play.Start();
+        Assert.StartsWith("unknown command", Play.Do("jump"));
+        Assert.StartsWith("no active object", Play.Do("click Daily OnGetBonus"));
+        Assert.StartsWith("Cover has no method", Play.Do("click Cover Fly"));
+        Assert.Contains("scene: Cover", Play.Do("show"));
+    }
+
+    [Fact]
     public void Cover_music_restarts_when_another_playlist_plays()
     {
         Play.Start("wait 0.2");
