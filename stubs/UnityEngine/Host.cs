@@ -369,7 +369,7 @@ namespace UnityEngine
             for (Type t = c.GetType(); t != null && t.Namespace?.StartsWith("UnityEngine") != true; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.GetValue(c) != null) continue;
+                    if (f.IsNotSerialized || f.IsInitOnly || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.GetValue(c) != null) continue;
                     if (f.FieldType == typeof(string)) f.SetValue(c, "");
                     else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                     else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
@@ -410,7 +410,7 @@ namespace UnityEngine
             bool engineType = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly) continue;
+                if (f.IsNotSerialized || f.IsInitOnly) continue;
                 if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                 f.SetValue(to, CloneValue(f.GetValue(from), map));
             }
@@ -433,7 +433,7 @@ namespace UnityEngine
                     return copy;
             }
             Type type = value.GetType();
-            if (type.IsValueType || (type.Attributes & TypeAttributes.Serializable) == 0 || typeof(Delegate).IsAssignableFrom(type)) return value;
+            if (type.IsValueType || !type.IsSerializable || typeof(Delegate).IsAssignableFrom(type)) return value;
             var clone = Activator.CreateInstance(type, true);
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType) CopyDeclared(t, value, clone, map);
             return clone;
