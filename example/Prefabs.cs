@@ -101,7 +101,6 @@ public static class Prefabs
             good.tag = "Goods";
             Box(good, Vector3.one * 0.8f, false);
             var body = good.AddComponent<Rigidbody>();
-            body.isKinematic = true;
             goods.goods.Add(body);
         }
         foreach (var (name, z) in new[] { ("TriggerPatkingFront", 3.5f), ("TriggerPatkingBack", -3.5f) })
@@ -178,8 +177,8 @@ public static class Prefabs
     static GameObject Truck(GameObject level)
     {
         var belt = Add<TransmissionControl>("Conveyor", level.transform, 12, 0.5f, 60);
-        Box(belt.gameObject, new Vector3(7, 1, 2), false);
-        Obj("StartPoint", belt.transform, -3, 0.5f, 0, 90);
+        Box(belt.gameObject, new Vector3(3, 1, 2), false);
+        Obj("StartPoint", belt.transform, -1, 0.5f, 0, 90);
         belt.transmissionCamera = Add<Camera>("ConveyorCamera", belt.transform, 0, 5, -5);
         belt.belt = Material("Belt");
         belt.speed = 0.01f;

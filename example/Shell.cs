@@ -125,7 +125,7 @@ public static class Shell
         var car = Vehicle;
         if (car != null) sb.AppendLine($"vehicle: {car.transform.position} yaw {car.transform.eulerAngles.y:F0} control {car.canControl}");
         foreach (var ai in Object.FindObjectsOfType<AICar>())
-            sb.AppendLine($"car {ai.name}: {(ai.isGhost ? ai.NowPosition() : ai.transform.position)} {(ai.isGhost ? "ghost" : ai.isRun ? "running" : "stopped")} on {ai.path?.name}");
+            sb.AppendLine($"car {ai.name}: {(ai.isGhost && ai.path != null ? ai.NowPosition() : ai.transform.position)} {(ai.isGhost ? "ghost" : ai.isRun ? "running" : "stopped")} on {ai.path?.name}");
         sb.AppendLine($"time scale: {Time.timeScale}  exceptions: {Host.ExceptionCount}");
         return sb.ToString().TrimEnd();
     }

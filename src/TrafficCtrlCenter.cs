@@ -32,7 +32,8 @@ public class TrafficCtrlCenter : MonoBehaviour
             if (car.isGhost)
             {
                 car.GhostMove();
-                if (GroundDistance(car.NowPosition()) <= ghostDistance)
+                // A ghost left without a road at a road's end stays a ghost and waits.
+                if (car.path != null && GroundDistance(car.NowPosition()) <= ghostDistance)
                 {
                     car.SetGhost(false);
                 }
