@@ -1,5 +1,6 @@
 // The example's level scenes (City, Harbor): camera with its views, the rule and UI of a level,
 // the arrow zone, traffic control and the ground; City also holds the small scene scripts.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -77,7 +78,12 @@ public static class LevelScene
         Add<FinalStopRoadInfo>("FinalStopRoadInfo", null, 200, 0, 60);
 
         var roads = Add<RoadMapCreator>("RoadBuilder", null, 0, -50, 0);
-        roads.autoCreat = false;
+        // A road stored from an older tile set, built again at Start: no tile is named "Bridge" now.
+        roads.mapsName = new List<string> { "Straight", "Bridge" };
+        roads.mapsPosition = new List<Vector3> { new Vector3(0, 0, 130), new Vector3(0, 0, 260) };
+        roads.mapsAnlge = new List<Vector3> { Vector3.zero, Vector3.zero };
+        roads.endMapPosition = new Vector3(0, 0, 390);
+        roads.endMapAngle = new Vector3(0, 180, 0);
         roads.maps = new[] { "Straight", "Turn", "Cross" }.Select(n => (GameObject)Resources.Load("Tiles/" + n)).ToArray();
         roads.startMap = (GameObject)Resources.Load("Tiles/Start");
         roads.endMap = (GameObject)Resources.Load("Tiles/End");

@@ -163,6 +163,8 @@ namespace UnityEngine
             float tmin = 0, tmax = float.PositiveInfinity;
             float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, mins = { b.min.x, b.min.y, b.min.z }, maxs = { b.max.x, b.max.y, b.max.z };
             t = 0;
+            // As in Unity, a collider that holds the ray's start is not hit.
+            if (o.x > b.min.x && o.x < b.max.x && o.y > b.min.y && o.y < b.max.y && o.z > b.min.z && o.z < b.max.z) return false;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(ds[i]) < 1e-9f)
