@@ -29,7 +29,7 @@ public static class Prefabs
             show.AddComponent<MeshRenderer>();
             Host.AddResource("ShowBus/" + car.toshow, show);
         }
-        Host.AddResource("Level/Level1", Level("Level1", new[] { 40f, 100f }, 160, 0));
+        Host.AddResource("Level/Level1", Truck(Level("Level1", new[] { 40f, 100f }, 160, 0)));
         Host.AddResource("Level/Level2", Level("Level2", new[] { 3f, 80f }, 140, 0));
         Host.AddResource("Level/Level3", Level("Level3", new[] { 50f }, 120, 0));
         Host.AddResource("Level/Level4", Truck(Level("Level4", new[] { 40f }, 100, 0)));
@@ -172,7 +172,7 @@ public static class Prefabs
         car.Vehicle = 1 << VehicleLayer;
     }
 
-    /// <summary>The truck's part of level 4: the conveyor beside the road, its parking point with
+    /// <summary>The truck's part of levels 1 and 4: the conveyor beside the road, its parking point with
     /// two stop cubes, and the target the goods are sent to.</summary>
     static GameObject Truck(GameObject level)
     {

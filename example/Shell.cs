@@ -126,6 +126,8 @@ public static class Shell
         if (car != null) sb.AppendLine($"vehicle: {car.transform.position} yaw {car.transform.eulerAngles.y:F0} control {car.canControl}");
         foreach (var ai in Object.FindObjectsOfType<AICar>())
             sb.AppendLine($"car {ai.name}: {(ai.isGhost && ai.path != null ? ai.NowPosition() : ai.transform.position)} {(ai.isGhost ? "ghost" : ai.isRun ? "running" : "stopped")} on {ai.path?.name}");
+        var belt = TransmissionControl.GetInstance();
+        if (belt != null) sb.AppendLine($"conveyor: {(belt.inMoving ? "moving" : "stopped")}, goods sent {belt.objectIndex}/{belt.goodsCount}");
         sb.AppendLine($"time scale: {Time.timeScale}  exceptions: {Host.ExceptionCount}");
         return sb.ToString().TrimEnd();
     }

@@ -16,7 +16,7 @@ public class LevelTests
         Assert.Equal(new[] { 2, 3 }, rule.parkMission.OrderBy(m => m.name).Select(m => m.list.Count));
         Assert.Equal(2, rule.parkMission.First(m => m.name == "Stop1").missionStockHeap.startPositionCurvySpline.Count);
         Assert.Null(GameObject.Find("FinalPoint"));
-        Assert.Null(GameObject.Find("StartPoint"));
+        Assert.False(rule.roadMapCreator.startPoint.activeSelf);
         Assert.Equal("Stop1", rule.arrowTrigger.GetArrowComponent.target.name);
         Assert.Equal("InGame", DarkTonic.MasterAudio.MasterAudio.OnlyPlaylistController.PlaylistName);
         Assert.NotNull(GameObject.Find("LevelTip1(Clone)"));
