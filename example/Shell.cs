@@ -94,11 +94,11 @@ public static class Shell
         if (car == null) return "no vehicle to drive";
         float x = float.Parse(a[0], CultureInfo.InvariantCulture), z = float.Parse(a[1], CultureInfo.InvariantCulture);
         Vector3 target = new Vector3(x, car.transform.position.y, z);
-        if ((target - car.transform.position).magnitude > 0.01f) car.transform.rotation = Quaternion.LookRotation(target - car.transform.position);
         for (int frames = 0; frames < 20000; frames++)
         {
             if (!car.canControl) return "refused: the vehicle is not under control";
             if (Time.timeScale == 0) return "refused: the game is paused";
+            if (frames == 0 && (target - car.transform.position).magnitude > 0.01f) car.transform.rotation = Quaternion.LookRotation(target - car.transform.position);
             Vector3 pos = car.transform.position;
             if ((target - pos).magnitude < 0.001f) break;
             car.transform.position = Vector3.MoveTowards(pos, target, DriveSpeed * Host.Step * Time.timeScale);

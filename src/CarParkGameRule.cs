@@ -759,6 +759,7 @@ public class CarParkGameRule : MonoBehaviour {
 
     public void OnNextLevel()
     {
+        TimeManager.scale = 1;
         // With no next level the game goes to the cover. When the next level belongs to another
         // scene, it goes to level select without advancing nowlevel.
         if (Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1) == null)

@@ -62,7 +62,8 @@ public class FailPauseCameraTests
     public void Next_level_goes_on_in_the_same_scene_or_to_level_select_or_the_cover(int level, string scene, int nowLevel)
     {
         Play.Level(level, level == 4 ? "truck" : "schoolbus");
-        Play.Do("click GameRule OnNextLevel");
+        Play.Do("click GameRule ShowPause", "click GameRule OnNextLevel");
+        Assert.Equal(1f, Time.timeScale);
         Assert.Equal(scene, Application.loadedLevelName);
         Assert.Equal(nowLevel, Main.Sington().GetUserData().nowlevel);
     }
