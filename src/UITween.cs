@@ -49,38 +49,22 @@ public class UITween : MonoBehaviour
 
     public static void ShowTween(string name)
     {
-        List<UITween> tweens = GetTweens(name);
-        for (int i = 0; i < tweens.Count; i++)
-        {
-            tweens[i].Show();
-        }
+        GetTweens(name).ForEach(tween => tween.Show());
     }
 
     public static void HideTween(string name)
     {
-        List<UITween> tweens = GetTweens(name);
-        for (int i = 0; i < tweens.Count; i++)
-        {
-            tweens[i].Hide();
-        }
+        GetTweens(name).ForEach(tween => tween.Hide());
     }
 
     public static void SetTweenShow(string name)
     {
-        List<UITween> tweens = GetTweens(name);
-        for (int i = 0; i < tweens.Count; i++)
-        {
-            tweens[i].SetShow();
-        }
+        GetTweens(name).ForEach(tween => tween.SetShow());
     }
 
     public static void SetTweenHide(string name)
     {
-        List<UITween> tweens = GetTweens(name);
-        for (int i = 0; i < tweens.Count; i++)
-        {
-            tweens[i].SetHide();
-        }
+        GetTweens(name).ForEach(tween => tween.SetHide());
     }
 
     void Show()
