@@ -82,23 +82,22 @@ public class InfoWindowsCtrl : MonoBehaviour
 
     public void Yes()
     {
-        GameObject yesTarget = target;
-        string method = yesMethod;
-        Close();
-        if (null != yesTarget && !string.IsNullOrEmpty(method))
-        {
-            yesTarget.SendMessage(method);
-        }
+        Answer(yesMethod);
     }
 
     public void No()
     {
-        GameObject noTarget = target;
-        string method = noMethod;
+        Answer(noMethod);
+    }
+
+    // The panel closes first, so the answer's method may open it again.
+    void Answer(string method)
+    {
+        GameObject answerTarget = target;
         Close();
-        if (null != noTarget && !string.IsNullOrEmpty(method))
+        if (null != answerTarget && !string.IsNullOrEmpty(method))
         {
-            noTarget.SendMessage(method);
+            answerTarget.SendMessage(method);
         }
     }
 }
