@@ -67,9 +67,11 @@ public static class Shell
         if (go == null) return "no active object named " + objectName;
         var menu = go.GetComponents<MonoBehaviour>().SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             .FirstOrDefault(m => m.GetCustomAttributes<ContextMenu>().Any(a => a.menuItem == method));
+        // A player's click reaches what a button can call: public methods and the menu items. A purchase's
+        // success is the billing service's answer, never a click.
         if (menu != null) method = menu.Name;
-        else if (!go.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(m => m.Name == method)))
-            return objectName + " has no method " + method;
+        else if (method == "BuySucceeded" || !go.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Any(m => m.Name == method)))
+            return "refused: " + objectName + " has no button " + method;
         if (arg == null) go.SendMessage(method);
         else go.SendMessage(method, Parse(arg));
         Host.RunFrame();

@@ -82,8 +82,10 @@ public class Garage : ZallalinComponent
 	}
 	public void Play()
 	{
-        // Play is blocked while the daily bonus panel is showing.
-        if (null == daily || !daily.gameObject.activeSelf)
+        // Play is blocked while the daily bonus panel is showing; a locked bus shakes the unlock buttons.
+        if (!GetNowCar().isunlcok)
+            ShakeUnlockButtons();
+        else if (null == daily || !daily.gameObject.activeSelf)
         {
             Main.Sington().GetUserData().nowcar = GetNowCar().Key;
             ChangeScene.StartChange("LevelSelect", 2);

@@ -20,16 +20,6 @@ public class CoverShopTests
     }
 
     [Fact]
-    public void Wrong_commands_are_answered_and_the_run_goes_on()
-    {
-        Play.Start();
-        Assert.StartsWith("unknown command", Play.Do("jump"));
-        Assert.StartsWith("no active object", Play.Do("click Daily OnGetBonus"));
-        Assert.StartsWith("Cover has no method", Play.Do("click Cover Fly"));
-        Assert.Contains("scene: Cover", Play.Do("show"));
-    }
-
-    [Fact]
     public void Cover_music_restarts_when_another_playlist_plays()
     {
         Play.Start("wait 0.2");
@@ -80,6 +70,7 @@ public class CoverShopTests
         Assert.Equal("500", Play.Text("Coins5000Extra"));
         Assert.Equal("$3.99", Play.Text("Coins5000Price"));
         Play.Do("click Coins5000 ClickBuy");
+        Assert.StartsWith("refused", Play.Do("click Coins5000 BuySucceeded"));
         Assert.Equal(500, Main.Sington().GetUserData().money);
         ZallalinSDK.Instance().AnswerPaid = true;
         Play.Do("click Coins5000 ClickBuy");

@@ -110,7 +110,9 @@ public class GarageTests
     {
         ToGarage();
         Play.Do("click Garage OnRight", "click Garage OnRealMoneyBuy", "click Garage OnFullUpdate");
-        Assert.False(garage.GetNowCar().isunlcok);
+        Assert.StartsWith("refused", Play.Do("click Garage BuySucceeded"));
+        Assert.StartsWith("refused", Play.Do("click Garage UpgradeYes"));
+        Assert.False(garage.GetNowCar().isunlcok || ZallalinSDK.Instance().AdsClosed);
         Assert.Equal(0, garage.GetNowCar().nowLevel);
         ZallalinSDK.Instance().AnswerPaid = true;
         Play.Do("click Garage OnRealMoneyBuy");
@@ -141,8 +143,11 @@ public class GarageTests
     public void Play_keeps_the_bus_and_only_an_unlocked_level_starts()
     {
         ToGarage();
+        Play.Do("click Garage OnRight", "click Garage Play");
+        Assert.True(Application.loadedLevelName == "Garage" && Play.Visible("ShakeUnlockButtons"));
+        Assert.Equal("schoolbus", user.nowcar);
         user.money = 1000;
-        Play.Do("click Garage OnRight", "click Garage BuyCar", "click InfoWindows Yes", "click Garage Play");
+        Play.Do("click Garage BuyCar", "click InfoWindows Yes", "click Garage Play");
         Assert.Equal("citybus", user.nowcar);
         Play.Do("click LevelSelect OnLevel 2");
         Assert.Equal("LevelSelect", Application.loadedLevelName);

@@ -82,7 +82,7 @@ public class SceneScriptTests
         Find<Test>("Belt").enabled = false;
         Assert.Equal(Vector2.zero, Find<Test>("Belt").aa.mainTextureOffset);
         var animator = Find<Animator>("Dancer");
-        Do("click Dancer PlayDance");
+        animator.gameObject.SendMessage("PlayDance"); // an animation event, not a button
         Assert.Equal("dance", animator.CurrentState);
         Do("click Dancer PlayWork", "wait 1");
         Assert.True(animator.CurrentState == "work" && GameObject.Find("Wrench") != null);
