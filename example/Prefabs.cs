@@ -31,8 +31,8 @@ public static class Prefabs
         }
         Host.AddResource("Level/Level1", Truck(Level("Level1", new[] { 40f, 100f }, 160, 0)));
         Host.AddResource("Level/Level2", Level("Level2", new[] { 3f, 80f }, 140, 0));
-        Host.AddResource("Level/Level3", Level("Level3", new[] { 50f }, 120, 0));
-        Host.AddResource("Level/Level4", Truck(Level("Level4", new[] { 40f }, 100, 0)));
+        Host.AddResource("Level/Level3", Level("Level3", new[] { 50f, 110f }, 170, 0));
+        Host.AddResource("Level/Level4", Truck(Level("Level4", new[] { 40f, 100f }, 160, 0)));
         Host.AddResource("LevelTip1", Panel("LevelTip1", null, true));
         Host.AddResource("LevelTip1-2", Panel("LevelTip1-2", null, true));
         Host.AddResource("Tiles/Straight", Tile("Straight", new Vector2(0, 1), easy: true));
@@ -112,8 +112,8 @@ public static class Prefabs
     }
 
     /// <summary>A straight level along +z: the start point at the origin, stops at the given distances
-    /// (each with its stock heap of three start splines on the right, a stand and a policeman), the
-    /// final point with six get-off splines, two looping traffic roads with a car each, and a crash zone.</summary>
+    /// (each with its stock heap of four start splines, the data's largest count, on the right, a stand and a policeman), the
+    /// final point with a policeman and six get-off splines beside it, two looping traffic roads with a car each, and a crash zone.</summary>
     static GameObject Level(string name, float[] stops, float final, float x)
     {
         var level = Obj(name);
@@ -131,7 +131,7 @@ public static class Prefabs
             var mission = stop.AddComponent<BusParkMission>();
             mission.criminalLoader = loader;
             var heap = Add<StartPointStockHeap>("Heap" + (s + 1), level.transform, x + 8, 0, z);
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 4; i++)
                 heap.startPositionCurvySpline.Add(Spline("Start" + i, heap.transform, new Vector3(4, 0, -3 + 2 * i), new Vector3(0, 0, -3 + 2 * i)));
             var stand = Add<StandInLine>("Stand" + (s + 1), level.transform, x + 5, 0, z + 4);
             stand.positionCurvySpline.Add(Spline("Queue", stand.transform, Vector3.zero, new Vector3(0, 0, 2)));
@@ -143,9 +143,9 @@ public static class Prefabs
         Box(finalPoint, new Vector3(5, 4, 6), true, 1);
         finalPoint.AddComponent<ParkArea>();
         var parking = finalPoint.AddComponent<FinalParkingPoint>();
-        parking.policeman = Person("FinalPoliceman", finalPoint.transform, 6, 6, 270);
+        parking.policeman = Person("FinalPoliceman", level.transform, x + 6, final + 6, 270);
         for (int i = 0; i < 6; i++)
-            parking.getOffPathCurvySpline.Add(Spline("GetOff" + i, finalPoint.transform, new Vector3(3.5f, 0, 2), new Vector3(6, 0, -4 + 1.5f * i)));
+            parking.getOffPathCurvySpline.Add(Spline("GetOff" + i, level.transform, new Vector3(x + 3.5f, 0, final + 2), new Vector3(x + 6, 0, final - 4 + 1.5f * i)));
         creator.finalPoint = finalPoint;
         var roadA = Spline("RoadA", level.transform, new Vector3(-20, 0, 0), new Vector3(-20, 0, 100), new Vector3(-20, 0, 200));
         var roadB = Spline("RoadB", level.transform, new Vector3(-20, 0, 200), new Vector3(-40, 0, 200), new Vector3(-40, 0, 0), new Vector3(-20, 0, 0));

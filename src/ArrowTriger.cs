@@ -54,8 +54,8 @@ public class ArrowTriger : MonoBehaviour
                 hasShowTip = true;
             }
 
-            // Leaving the zone hides both the arrow and the exit, even after ChangeTargetToExit
-            // activated the exit.
+            // Leaving the zone hides both the arrow and the exit; coming back shows the exit again
+            // when the arrow points at it.
             arrow.SetActive(false);
             exit.SetActive(false);
         }
@@ -66,6 +66,7 @@ public class ArrowTriger : MonoBehaviour
         if (other.gameObject.tag == "Player")
         {
             arrow.SetActive(true);
+            if (GetArrowComponent.target == exit.transform) exit.SetActive(true);
         }
     }
 }

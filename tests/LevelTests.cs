@@ -25,6 +25,15 @@ public class LevelTests
     }
 
     [Fact]
+    public void Each_stop_brings_as_many_passengers_as_its_data_asks()
+    {
+        Play.Level(3);
+        Assert.Equal("0/7", Play.Text("GoodText"));
+        Play.Level(4);
+        Assert.Equal("0/8", Play.Text("GoodText"));
+    }
+
+    [Fact]
     public void Clock_runs_only_under_control_and_shows_minutes_and_seconds()
     {
         Play.Level(1);
@@ -89,7 +98,9 @@ public class LevelTests
         Play.Do("drive 0 38", "wait 28", "drive 0 98", "wait 32");
         Assert.NotNull(GameObject.Find("FinalPoint"));
         Assert.Equal("FinalPoint", rule.arrowTrigger.GetArrowComponent.target.name);
-        Play.Do("drive 0 158", "wait 30");
+        Play.Do("drive 160 98");
+        Assert.Null(GameObject.Find("FinalPoint"));
+        Play.Do("drive 0 98", "drive 0 158", "wait 30");
     }
 
     [Fact]
@@ -97,11 +108,11 @@ public class LevelTests
     {
         WinLevelOne();
         Assert.True(rule.hasWin);
-        Assert.Equal(5, Object.FindObjectsOfType<DancePeople>().Count(p => p.name.StartsWith("Passenger") && p.gameObject.activeSelf && !p.walkToTarget));
-        Assert.Equal("x3", Play.Text("StarCount"));
-        Assert.Equal("200", Play.Text("TotalBonus"));
-        Assert.Equal(800, Main.Sington().GetUserData().money);
-        Assert.Equal(3, Main.Sington().GetNowLevelData(1).nowStars);
+        Assert.Equal(5, Object.FindObjectsOfType<DancePeople>().Count(p => p.name.StartsWith("Passenger") && p.gameObject.activeSelf && !p.walkToTarget && p.transform.position.x > 4));
+        Assert.Equal("x2", Play.Text("StarCount"));
+        Assert.Equal("150", Play.Text("TotalBonus"));
+        Assert.Equal(750, Main.Sington().GetUserData().money);
+        Assert.Equal(2, Main.Sington().GetNowLevelData(1).nowStars);
         Assert.True(Main.Sington().GetNowLevelData(2).isunlcok);
         Assert.True(Play.Visible("RateOver"));
         Assert.Equal(0f, Time.timeScale);
