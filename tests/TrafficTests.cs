@@ -62,16 +62,17 @@ public class TrafficTests
         var car = Car("Car1");
         GameObject first = Block(car, 4, 0), last = Block(car, 4, 0);
         Play.Do("wait 0.5");
-        Assert.True(!car.isRun && car.aiRigidbody.velocity.z > 0);
-        car.aiRigidbody.velocity = Vector3.zero; // the push spent, as friction would
+        Assert.False(car.isRun);
+        Vector3 stoppedAt = car.transform.position;
         first.transform.position += Vector3.up * 50;
         Play.Do("wait 4.2");
         Assert.False(car.isRun);
+        Assert.InRange(car.transform.position.z - stoppedAt.z, 0, 0.5f);
         last.transform.position += Vector3.up * 50;
         Play.Do("wait 3.8");
         Assert.False(car.isRun);
-        Play.Do("wait 0.4");
-        Assert.True(car.isRun);
+        Play.Do("wait 0.4", "wait 5");
+        Assert.True(car.isRun && car.transform.position.z - stoppedAt.z > 10);
         GameObject.Find("Ground").SetActive(false);
         Block(car, -2, Prefabs.VehicleLayer);
         Play.Do("wait 1");

@@ -1,6 +1,7 @@
 // Plain stand-in of the Unity engine's physics (UnityEngine): axis-aligned box colliders, bodies
-// that move by their velocity (no gravity or collision response), trigger and collision messages
-// to both objects of each overlapping pair that has a rigidbody, and ray and line casts.
+// that move by their velocity, slowed by friction on the ground (no gravity or collision response),
+// trigger and collision messages to both objects of each overlapping pair that has a rigidbody, and
+// ray and line casts.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -88,6 +89,7 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
+        const float Friction = 6;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         internal static void Reset() => touching.Clear();
@@ -97,7 +99,13 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             foreach (var body in Object.FindObjectsOfType<Rigidbody>())
-                if (!body.isKinematic) body.transform.position += body.velocity * dt;
+                if (!body.isKinematic)
+                {
+                    body.transform.position += body.velocity * dt;
+                    // On the ground, friction slows the body to rest.
+                    if (Raycast(body.transform.position + Vector3.up * 0.1f, Vector3.down, 1f))
+                        body.velocity = Vector3.MoveTowards(body.velocity, Vector3.zero, Friction * dt);
+                }
             var colliders = Live();
             var now = new HashSet<(Collider, Collider)>();
             var boxes = colliders.ToDictionary(c => c, c => c.bounds);
