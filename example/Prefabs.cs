@@ -33,6 +33,7 @@ public static class Prefabs
         Host.AddResource("Level/Level2", Level("Level2", new[] { 3f, 80f }, 140, 0));
         Host.AddResource("Level/Level3", Level("Level3", new[] { 50f, 110f }, 170, 0));
         Host.AddResource("Level/Level4", Truck(Level("Level4", new[] { 40f, 100f }, 160, 0)));
+        Host.AddResource("ExitGame", Add<ExitGame>("ExitGame").gameObject);
         Host.AddResource("LevelTip1", Panel("LevelTip1", null, true));
         Host.AddResource("LevelTip1-2", Panel("LevelTip1-2", null, true));
         Host.AddResource("Tiles/Straight", Tile("Straight", new Vector2(0, 1), easy: true));

@@ -30,7 +30,6 @@ public static class Scenes
         cover.sound = Add<Toggle>("Sound", cover.transform);
         Panel("Setting", cover.transform);
         Add<BGMStayCtrl>("BGM").MusicName = "Cover";
-        Add<ExitGame>("ExitGame");
     }
 
     static void Help()
@@ -117,6 +116,7 @@ public static class Scenes
             pack.addText = Text(name + "Coins", pack.transform);
             pack.tempAddCoinText = Text(name + "Extra", pack.transform);
             pack.priceText = Text(name + "Price", pack.transform);
+            pack.FillInfo(); // the editor's menu item, whose labels the saved scene keeps
         }
     }
 }

@@ -120,6 +120,7 @@ public static class Shell
         sb.AppendLine($"money: {user.money}  level: {user.nowlevel}  bus: {user.nowcar}");
         foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
             if (!string.IsNullOrEmpty(t.text)) sb.AppendLine($"text {t.name}: {t.text.Replace("\n", " / ")}");
+        if (ExitGame.Exsit()) sb.AppendLine("dialog: " + ExitGame.GetInstance().name + " (Yes, No)");
         sb.AppendLine("visible: " + string.Join(", ", Object.FindObjectsOfType<UITween>().Where(u => u.isShow).Select(u => u.name)));
         var playlist = DarkTonic.MasterAudio.MasterAudio.OnlyPlaylistController;
         sb.AppendLine($"playlist: {playlist.PlaylistName} ({playlist.PlaylistState})");

@@ -56,12 +56,19 @@ public class Cover : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides without clearing isSettingOpen, so the next OnSetting call takes the hide branch
-    /// first.
+    /// Hides the panel and clears isSettingOpen, so the next OnSetting call opens it again.
     /// </summary>
     public void OnCloseSetting()
     {
+        isSettingOpen = false;
         UITween.HideTween("Setting");
+    }
+
+    void Update()
+    {
+        // The back key opens the exit dialog, one at a time.
+        if (Input.GetKeyDown(KeyCode.Escape) && !ExitGame.Exsit())
+            Instantiate(Resources.Load("ExitGame"));
     }
 
     public void OnHelp()

@@ -48,15 +48,21 @@ public class CoverShopTests
         Assert.False(Play.Visible("Setting"));
         Play.Do("click Cover OnSetting", "click Cover OnCloseSetting");
         Assert.False(Play.Visible("Setting"));
+        Play.Do("click Cover OnSetting", "wait 0.5");
+        Assert.True(Play.Visible("Setting"));
     }
 
     [Fact]
-    public void Exit_dialog_no_closes_it_and_yes_quits()
+    public void Back_key_opens_one_exit_dialog_no_closes_it_and_yes_quits()
     {
-        Assert.StartsWith("clicked", Play.Start("click ExitGame No"));
-        Assert.Null(GameObject.Find("ExitGame"));
+        Play.Start("wait 0.1");
+        Assert.Empty(Object.FindObjectsOfType<ExitGame>());
+        Play.Do("key Escape", "key Escape");
+        Assert.Single(Object.FindObjectsOfType<ExitGame>());
+        Play.Do("click ExitGame(Clone) No");
+        Assert.Empty(Object.FindObjectsOfType<ExitGame>());
         Assert.False(Host.QuitRequested);
-        Play.Start("click ExitGame Yes");
+        Play.Do("key Escape", "click ExitGame(Clone) Yes");
         Assert.True(Host.QuitRequested);
     }
 
@@ -64,7 +70,7 @@ public class CoverShopTests
     [Fact]
     public void Shop_fills_labels_and_unpaid_billing_grants_nothing()
     {
-        Play.Start("click Cover OnHelp", "click CtrlChoose OnChoose 1", "click Help OnBack", "click Cover OnPlayer", "click Coins OnShop", "click Coins5000 FillInfo");
+        Play.Start("click Cover OnHelp", "click CtrlChoose OnChoose 1", "click Help OnBack", "click Cover OnPlayer", "click Coins OnShop", "wait 0.1");
         Assert.Equal("Shop", Application.loadedLevelName);
         Assert.Equal("5000", Play.Text("Coins5000Coins"));
         Assert.Equal("500", Play.Text("Coins5000Extra"));
