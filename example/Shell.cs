@@ -122,6 +122,23 @@ public static class Shell
             if (!string.IsNullOrEmpty(t.text)) sb.AppendLine($"text {t.name}: {t.text.Replace("\n", " / ")}");
         if (ExitGame.Exsit()) sb.AppendLine("dialog: " + ExitGame.GetInstance().name + " (Yes, No)");
         sb.AppendLine("visible: " + string.Join(", ", Object.FindObjectsOfType<UITween>().Where(u => u.isShow).Select(u => u.name)));
+        var toggles = Object.FindObjectsOfType<UnityEngine.UI.Toggle>();
+        if (toggles.Any()) sb.AppendLine("toggles: " + string.Join(", ", toggles.Select(t => t.name + (t.isOn ? " on" : " off"))));
+        var off = Object.FindObjectsOfType<UnityEngine.UI.Button>().Where(b => !b.enabled);
+        if (off.Any()) sb.AppendLine("buttons off: " + string.Join(", ", off.Select(b => b.name)));
+        foreach (var bar in Object.FindObjectsOfType<ImageSlot>())
+            sb.AppendLine($"bar {bar.name}: {bar.nowImage.fillAmount:F2} of {bar.fullImage.fillAmount:F2}");
+        if (Garage.instanse != null)
+        {
+            var shown = Garage.instanse.GetNowCar();
+            sb.AppendLine($"shown bus: {shown.Key} level {shown.nowLevel} paint {shown.nowpaint.Key} wheel {shown.nowwheel.Key}{(shown.isunlcok ? "" : " (locked)")}");
+        }
+        var follow = Object.FindObjectOfType<SmoothFollow>();
+        if (follow != null && follow.target != null)
+        {
+            var view = follow.views.FirstOrDefault(v => v.distance == follow.distance && v.height == follow.height && v.isFirstPerson == follow.isFirstPerson);
+            sb.AppendLine($"camera: view {view?.name} on {follow.target.root.name}/{follow.target.name}");
+        }
         var playlist = DarkTonic.MasterAudio.MasterAudio.OnlyPlaylistController;
         sb.AppendLine($"playlist: {playlist.PlaylistName} ({playlist.PlaylistState})");
         sb.AppendLine("sounds: " + string.Join(", ", DarkTonic.MasterAudio.MasterAudio.SoundsPlayed.Skip(Math.Max(0, DarkTonic.MasterAudio.MasterAudio.SoundsPlayed.Count - 8))));
