@@ -13,9 +13,6 @@ public class DailyBonusCtrl : MonoBehaviour
 
     public UnityEngine.UI.Text bonusText;
 
-    // The panel to close on a claim; this object when not set.
-    public GameObject panel;
-
     static string Today()
     {
         return DateTime.Now.ToString("yyyyMMdd");
@@ -44,9 +41,6 @@ public class DailyBonusCtrl : MonoBehaviour
             DarkTonic.MasterAudio.MasterAudio.PlaySound("Buy");
         }
 
-        if (null != panel)
-            panel.SetActive(false);
-        else
-            gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 }

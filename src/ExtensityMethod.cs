@@ -6,15 +6,10 @@ namespace ExtensityMethodLibrary
     {
         /// <summary>
         /// Removes null items and destroyed engine objects (which compare equal to null) from the
-        /// list; a null list becomes an empty one.
+        /// list.
         /// </summary>
         public static void ClearNullItem<T>(ref List<T> list)
         {
-            if (null == list)
-            {
-                list = new List<T>();
-                return;
-            }
             list.RemoveAll(item => IsNullItem(item));
         }
 

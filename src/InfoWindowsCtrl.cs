@@ -38,13 +38,7 @@ public class InfoWindowsCtrl : MonoBehaviour
     /// </summary>
     public static void AddInfo(GameObject target, string info, string yesMethod, bool onlyYes, string noMethod)
     {
-        InfoWindowsCtrl window = GetInstance();
-        if (null == window)
-        {
-            Debug.LogWarning("InfoWindowsCtrl: no info window for \"" + info + "\"");
-            return;
-        }
-        window.Show(target, info, yesMethod, onlyYes, noMethod);
+        GetInstance().Show(target, info, yesMethod, onlyYes, noMethod);
     }
 
     public static void ClearInfo()

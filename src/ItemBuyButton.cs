@@ -12,9 +12,6 @@ public class ItemBuyButton : MonoBehaviour
 
     public ItemListCtrl list;
 
-    public GameObject selectMark;
-    public GameObject lockMark;
-
     public bool isSelect;
 
     public void Init(ItemListCtrl list, GDECarColorData data)
@@ -22,24 +19,11 @@ public class ItemBuyButton : MonoBehaviour
         this.list = list;
         this.data = data;
         SetSelect(false);
-        FreshLock();
     }
 
     public void SetSelect(bool select)
     {
         isSelect = select;
-        if (null != selectMark)
-        {
-            selectMark.SetActive(select);
-        }
-    }
-
-    void FreshLock()
-    {
-        if (null != lockMark)
-        {
-            lockMark.SetActive(null != data && !data.isunlcok);
-        }
     }
 
     public void OnClick()
@@ -47,8 +31,6 @@ public class ItemBuyButton : MonoBehaviour
         if (null == data || null == list)
             return;
 
-        // The lock may have been lifted by a purchase since the list was made.
-        FreshLock();
         if (data.isunlcok)
         {
             NotificationCenter.DefaultCenter.PostNotification(this, list.notificationName);

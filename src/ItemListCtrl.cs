@@ -12,9 +12,6 @@ public class ItemListCtrl : MonoBehaviour
 {
     public string notificationName = "ChangeColor";
 
-    // Optional template of one button; it is cloned for each item and may stay inactive.
-    public GameObject itemTemplate;
-
     public List<string> itemKeys = new List<string>();
 
     public List<ItemBuyButton> buttons = new List<ItemBuyButton>();
@@ -57,24 +54,9 @@ public class ItemListCtrl : MonoBehaviour
 
         for (int i = 0; i < items.Count; i++)
         {
-            GameObject buttonObject;
-            if (null != itemTemplate)
-            {
-                buttonObject = (GameObject)Instantiate(itemTemplate);
-            }
-            else
-            {
-                buttonObject = new GameObject();
-            }
-            buttonObject.name = items[i].Key;
+            GameObject buttonObject = new GameObject(items[i].Key);
             buttonObject.transform.SetParent(transform, false);
-            buttonObject.SetActive(true);
-
-            ItemBuyButton button = buttonObject.GetComponent<ItemBuyButton>();
-            if (null == button)
-            {
-                button = buttonObject.AddComponent<ItemBuyButton>();
-            }
+            ItemBuyButton button = buttonObject.AddComponent<ItemBuyButton>();
             button.Init(this, items[i]);
             buttons.Add(button);
         }

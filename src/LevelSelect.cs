@@ -26,9 +26,4 @@ public class LevelSelect : MonoBehaviour
         Main.Sington().GetUserData().nowScene = levelData.belongscene;
         Loading.LoadScene(levelData.belongscene, "Loading");
     }
-
-    public void OnBack()
-    {
-        ChangeScene.StartChange("Garage", 2);
-    }
 }

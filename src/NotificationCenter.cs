@@ -27,11 +27,6 @@ public class NotificationCenter : MonoBehaviour
 
     public void AddObserver(Component observer, string name)
     {
-        if (string.IsNullOrEmpty(name))
-        {
-            Debug.Log("Null name specified for notification in AddObserver.");
-            return;
-        }
         List<Component> observers;
         if (!notifications.TryGetValue(name, out observers))
         {
@@ -57,11 +52,6 @@ public class NotificationCenter : MonoBehaviour
 
     public void PostNotification(Notification aNotification)
     {
-        if (string.IsNullOrEmpty(aNotification.name))
-        {
-            Debug.Log("Null name sent to PostNotification.");
-            return;
-        }
         List<Component> observers;
         if (!notifications.TryGetValue(aNotification.name, out observers))
         {
@@ -86,13 +76,6 @@ public class NotificationCenter : MonoBehaviour
         public Component sender;
         public string name;
         public Hashtable data;
-
-        public Notification(Component aSender, string aName)
-        {
-            sender = aSender;
-            name = aName;
-            data = null;
-        }
 
         public Notification(Component aSender, string aName, Hashtable aData)
         {

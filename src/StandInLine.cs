@@ -10,20 +10,13 @@ public class StandInLine : MonoBehaviour
     public List<CurvySpline> positionCurvySpline = new List<CurvySpline>();
 
     /// <summary>
-    /// The places in the line, the last point of each queue spline, in spline order.
-    /// </summary>
-    public List<Transform> targetPosition = new List<Transform>();
-
-    /// <summary>
-    /// Rebuilds the queue splines and takes the end of each as a place in the line.
+    /// Rebuilds the queue splines.
     /// </summary>
     public void FillTargetPosition()
     {
-        targetPosition.Clear();
         for (int i = 0; i < positionCurvySpline.Count; i++)
         {
             positionCurvySpline[i].RefreshImmediately(true, true, false);
-            targetPosition.Add(positionCurvySpline[i].LastVisibleControlPoint.Transform);
         }
     }
 

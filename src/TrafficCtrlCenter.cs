@@ -13,27 +13,14 @@ public class TrafficCtrlCenter : MonoBehaviour
 
     void Update()
     {
-        if (playerTarget == null)
-        {
-            return;
-        }
-
         AICar[] cars = FindObjectsOfType<AICar>();
         for (int i = 0; i < cars.Length; i++)
         {
             AICar car = cars[i];
-            // A car with no road waits; one that has not started on its road yet (Start sets
-            // totleDistance) is left alone until it has.
-            if (car.path == null || car.totleDistance <= 0)
-            {
-                continue;
-            }
-
             if (car.isGhost)
             {
                 car.GhostMove();
-                // A ghost left without a road at a road's end stays a ghost and waits.
-                if (car.path != null && GroundDistance(car.NowPosition()) <= ghostDistance)
+                if (GroundDistance(car.NowPosition()) <= ghostDistance)
                 {
                     car.SetGhost(false);
                 }

@@ -40,10 +40,6 @@ public class UITween : MonoBehaviour
                 result.Add(all[i]);
             }
         }
-        if (result.Count == 0)
-        {
-            Debug.LogWarning("UITween: no tween named " + name);
-        }
         return result;
     }
 

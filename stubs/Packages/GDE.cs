@@ -1,6 +1,7 @@
 // Small working replacement of the Game Data Editor runtime (GameDataEditor): only the members this
 // game calls. It reads the game's JSON data file (one object; each property an item key, in file
-// order, whose value holds "_gdeSchema" and the item's fields) and serves one data object per key.
+// order, whose value holds "_gdeSchema" and the item's fields) and serves one data object per key;
+// GDEJson reads the fields for the game's data classes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -89,17 +90,90 @@ namespace GameDataEditor
             made.Key = key;
             // Cached before loading, so items that refer to each other get the same objects.
             GDEDataManager.Cache[key] = made;
-            try
-            {
-                made.LoadFromDict(key, fields);
-            }
-            catch
-            {
-                GDEDataManager.Cache.Remove(key);
-                throw;
-            }
+            made.LoadFromDict(key, fields);
             data = made;
             return true;
+        }
+    }
+
+    /// <summary>
+    /// Field readers shared by the data classes; a missing field keeps the type's default.
+    /// </summary>
+    public static class GDEJson
+    {
+        public static int ReadInt(Dictionary<string, JsonElement> dict, string field)
+        {
+            JsonElement value;
+            if (dict.TryGetValue(field, out value) && value.ValueKind == JsonValueKind.Number)
+                return (int)value.GetDouble();
+            return 0;
+        }
+
+        public static float ReadFloat(Dictionary<string, JsonElement> dict, string field)
+        {
+            JsonElement value;
+            if (dict.TryGetValue(field, out value) && value.ValueKind == JsonValueKind.Number)
+                return (float)value.GetDouble();
+            return 0;
+        }
+
+        public static bool ReadBool(Dictionary<string, JsonElement> dict, string field)
+        {
+            JsonElement value;
+            if (dict.TryGetValue(field, out value))
+                return value.ValueKind == JsonValueKind.True;
+            return false;
+        }
+
+        public static string ReadString(Dictionary<string, JsonElement> dict, string field)
+        {
+            JsonElement value;
+            if (!dict.TryGetValue(field, out value))
+                return string.Empty;
+            if (value.ValueKind == JsonValueKind.String)
+                return value.GetString();
+            return string.Empty;
+        }
+
+        public static List<int> ReadIntList(Dictionary<string, JsonElement> dict, string field)
+        {
+            List<int> result = new List<int>();
+            JsonElement value;
+            if (dict.TryGetValue(field, out value) && value.ValueKind == JsonValueKind.Array)
+            {
+                foreach (JsonElement item in value.EnumerateArray())
+                {
+                    if (item.ValueKind == JsonValueKind.Number)
+                        result.Add((int)item.GetDouble());
+                }
+            }
+            return result;
+        }
+
+        // A reference field holds the key of another item; an unknown key gives null.
+        public static T ReadCustom<T>(Dictionary<string, JsonElement> dict, string field) where T : IGDEData, new()
+        {
+            JsonElement value;
+            T data = null;
+            if (dict.TryGetValue(field, out value) && value.ValueKind == JsonValueKind.String)
+                GDEDataManager.DataDictionary.TryGetCustom(value.GetString(), out data);
+            return data;
+        }
+
+        public static List<T> ReadCustomList<T>(Dictionary<string, JsonElement> dict, string field) where T : IGDEData, new()
+        {
+            List<T> result = new List<T>();
+            JsonElement value;
+            if (dict.TryGetValue(field, out value) && value.ValueKind == JsonValueKind.Array)
+            {
+                foreach (JsonElement item in value.EnumerateArray())
+                {
+                    T data;
+                    if (item.ValueKind == JsonValueKind.String && GDEDataManager.DataDictionary.TryGetCustom(item.GetString(), out data))
+                        result.Add(data);
+                }
+            }
+            return result;
         }
     }
 }
