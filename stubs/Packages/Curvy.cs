@@ -7,8 +7,7 @@ using UnityEngine;
 public enum CurvyClamping
 {
     Clamp,
-    Loop,
-    PingPong
+    Loop
 }
 
 // Marks a child transform of a CurvySpline as a control point.
@@ -83,7 +82,7 @@ public class CurvySpline : MonoBehaviour
     // Moves tf by fDistance in TF units along dir and returns the position there.
     public Vector3 MoveFast(ref float tf, ref int direction, float fDistance, CurvyClamping clamping)
     {
-        tf = Clamp(tf + fDistance * direction, ref direction, clamping);
+        tf = Clamp(tf + fDistance * direction, clamping);
         return Interpolate(tf);
     }
 
@@ -155,26 +154,6 @@ public class CurvySpline : MonoBehaviour
         return true;
     }
 
-    static float Clamp(float tf, ref int direction, CurvyClamping clamping)
-    {
-        switch (clamping)
-        {
-            case CurvyClamping.Loop:
-                return tf - Mathf.Floor(tf);
-            case CurvyClamping.PingPong:
-                if (tf > 1)
-                {
-                    direction = -direction;
-                    return Mathf.Clamp01(2 - tf);
-                }
-                if (tf < 0)
-                {
-                    direction = -direction;
-                    return Mathf.Clamp01(-tf);
-                }
-                return tf;
-            default:
-                return Mathf.Clamp01(tf);
-        }
-    }
+    static float Clamp(float tf, CurvyClamping clamping) =>
+        clamping == CurvyClamping.Loop ? tf - Mathf.Floor(tf) : Mathf.Clamp01(tf);
 }

@@ -1,7 +1,6 @@
 // Plain stand-in of the Zenmerex "Rate me" service: it records each completed level id and calls
 // back at once. Host.Resetting starts a new record.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace ZenmerexGames.Rateme
@@ -20,12 +19,8 @@ namespace ZenmerexGames.Rateme
             return instance ??= new RatemeLevelHandler();
         }
 
-        // The level ids completed, in order.
-        public readonly List<string> CompletedLevels = new List<string>();
-
         public void CompleteLevel(string levelId, Action callback)
         {
-            CompletedLevels.Add(levelId);
             Host.Log("[rateme] level completed " + levelId);
             callback?.Invoke();
         }

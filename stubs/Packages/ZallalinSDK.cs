@@ -2,7 +2,6 @@
 // and grants nothing, unless a test sets AnswerPaid, which makes it call the buyer's
 // BuySucceeded. Host.Resetting puts everything back (a new instance). ZallalinComponent is the
 // service's base for buyers.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class ZallalinSDK
@@ -25,9 +24,6 @@ public class ZallalinSDK
     // True once the game turned interstitial ads off.
     public bool AdsClosed { get; private set; }
 
-    // The item keys billed, in order.
-    public readonly List<string> Bills = new List<string>();
-
     public void ShowInterstisialAdmob(string place)
     {
         Host.Log(AdsClosed ? "[ads] interstitial skipped: ads are off" : "[ads] interstitial asked (none shown)");
@@ -41,7 +37,6 @@ public class ZallalinSDK
 
     public void BillItem(ZallalinComponent buyer, string key)
     {
-        Bills.Add(key);
         Host.Log("[billing] " + key + (AnswerPaid ? ": paid" : ": unpaid"));
         if (AnswerPaid && buyer != null)
             buyer.BuySucceeded();

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float fixedDeltaTime => Host.Step;
-        public static int frameCount => Host.FrameCount;
         static float scale = 1;
         public static float timeScale { get => scale; set => scale = Math.Max(0, value); }
 
@@ -32,8 +31,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Space, Escape, Return, UpArrow, DownArrow, LeftArrow, RightArrow
+        C, V, Escape
     }
 
     /// <summary>Input as the host sets it for the coming frame.</summary>
@@ -44,10 +42,8 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseHeld && !mouseWasHeld;
         public static bool GetMouseButtonUp(int button) => button == 0 && !mouseHeld && mouseWasHeld;
-        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
 
         /// <summary>Host side: a key pressed during the next frame.</summary>
         public static void PressKey(KeyCode key) => queued.Add(key);
@@ -82,7 +78,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) => Host.LoadResource(path);
-        public static T Load<T>(string path) where T : Object => Host.LoadResource(path) as T;
         /// <summary>Scene objects of a type, inactive ones included (not prefab assets).</summary>
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Host.Live<T>(true).ToArray();
     }
@@ -99,7 +94,6 @@ namespace UnityEngine
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public class Sprite : Object { }

@@ -23,7 +23,6 @@ namespace UnityEngine
         public static event Action Resetting;
         public static int ExceptionCount { get; private set; }
         public static bool QuitRequested { get; internal set; }
-        public static int FrameCount { get; private set; }
         public static Action<string> Output = Console.WriteLine;
 
         static readonly List<GameObject> objects = new List<GameObject>();
@@ -90,7 +89,6 @@ namespace UnityEngine
             fixedAccumulator = 0;
             building = 0;
             ExceptionCount = 0;
-            FrameCount = 0;
             QuitRequested = false;
             Time.Reset();
             Input.Reset();
@@ -107,7 +105,6 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
-            FrameCount++;
             Input.BeginFrame();
             Time.Advance(Step);
             fixedAccumulator += Time.deltaTime;
@@ -168,7 +165,6 @@ namespace UnityEngine
 
         // ---- registry -----------------------------------------------------------------------
         internal static void Register(GameObject go) => objects.Add(go);
-        internal static void Reparented(Transform t) { }
         internal static int RootIndex(Transform t) => objects.Where(g => g.transform.parent == null).ToList().IndexOf(t.gameObject);
 
         internal static IEnumerable<T> Live<T>(bool includeInactive) where T : class
@@ -275,8 +271,6 @@ namespace UnityEngine
             invokes.Add(new Invocation { target = mb, method = method, due = Time.time + time, rate = rate });
         internal static void CancelInvoke(MonoBehaviour mb, string method) =>
             invokes.RemoveAll(i => i.target == (object)mb && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) =>
-            invokes.Any(i => i.target == (object)mb && (method == null || i.method == method));
 
         static void RunInvokes()
         {

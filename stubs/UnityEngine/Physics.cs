@@ -10,13 +10,11 @@ namespace UnityEngine
 {
     public class PhysicMaterial : Object { }
 
-    public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
+    public enum RigidbodyConstraints { None = 0 }
 
     public struct Bounds
     {
         public Vector3 min, max;
-        public Vector3 center => (min + max) * 0.5f;
-        public Vector3 size => max - min;
         public bool Intersects(Bounds o) => min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
     }
 
@@ -54,8 +52,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity, centerOfMass;
-        public bool isKinematic, useGravity = true, freezeRotation;
-        public float mass = 1;
+        public bool isKinematic, freezeRotation;
         public RigidbodyConstraints constraints;
     }
 
@@ -63,16 +60,12 @@ namespace UnityEngine
     {
         public Collider collider;
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
-        public float distance;
+        public Vector3 point;
         public Collider collider;
-        public Transform transform => collider?.transform;
     }
 
     public struct LayerMask
@@ -83,7 +76,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         public static int NameToLayer(string name) => Array.IndexOf(names, name) is int i && i >= 0 && name != "" ? i : -1;
         public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
-        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
     }
 
     public static class Physics
@@ -157,7 +149,7 @@ namespace UnityEngine
                 if (Hit(c.bounds, origin, d, out float t) && t <= best)
                 {
                     best = t;
-                    hitInfo = new RaycastHit { collider = c, distance = t, point = origin + d * t, normal = -d };
+                    hitInfo = new RaycastHit { collider = c, point = origin + d * t };
                 }
             }
             return hitInfo.collider != null;
