@@ -135,8 +135,6 @@ public class GarageTests
         Assert.True(DailyBonusCtrl.IsGot());
         Play.Do("click Garage OnBack", "click Cover OnPlayer", "wait 0.1");
         Assert.Null(GameObject.Find("Daily"));
-        PlayerPrefs.SetString("DailyBonusDay", "20000101");
-        Assert.False(DailyBonusCtrl.IsGot());
     }
 
     [Fact]

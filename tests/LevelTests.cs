@@ -51,8 +51,8 @@ public class LevelTests
         Play.Do("drive 0 38", "wait 3");
         Assert.False(rule.userCar.canControl);
         Assert.StartsWith("refused", Play.Do("drive 0 60"));
-        Assert.Equal("StandInLine", rule.followCamera.ReturnCamera("StandInLine").name);
-        Play.Do("wait 25");
+        Assert.Contains("camera: view StandInLine on Level1(Clone)/Heap1", Play.Do("wait 2.5", "show"));
+        Play.Do("wait 22.5");
         Assert.Equal("2/5", Play.Text("GoodText"));
         Assert.True(rule.userCar.canControl);
         Assert.Contains("whistle", DarkTonic.MasterAudio.MasterAudio.SoundsPlayed);

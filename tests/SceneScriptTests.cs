@@ -171,7 +171,7 @@ public class SceneScriptTests
     {
         Level(1);
         var roads = Find<RoadMapCreator>("RoadBuilder");
-        foreach (var (easy, medium, hard) in new[] { (0, 0, 0), (2, 0, 1), (1, 3, 2), (3, 2, 1), (3, 2, 1) })
+        foreach (var (easy, medium, hard) in new[] { (0, 0, 0), (2, 0, 1), (1, 3, 2), (3, 2, 1) })
         {
             (roads.easyCount, roads.mediumCount, roads.hardCount) = (easy, medium, hard);
             Do("click RoadBuilder CreatMap");

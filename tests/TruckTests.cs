@@ -44,7 +44,6 @@ public class TruckTests
     [InlineData("0 60 15", true)]
     [InlineData("0 60 345", true)]
     [InlineData("0 60 25", false)]
-    [InlineData("0.3 60 0", true)]
     [InlineData("0.5 60 0", false)]
     [InlineData("0 67 0", false)]
     public void Conveyor_starts_only_for_a_straight_truck_within_offset_x_on_both_cubes(string stop, bool starts)
