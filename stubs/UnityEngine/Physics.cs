@@ -95,7 +95,7 @@ namespace UnityEngine
                 {
                     body.transform.position += body.velocity * dt;
                     // On the ground, friction slows the body to rest.
-                    if (Raycast(body.transform.position + Vector3.up * 0.1f, Vector3.down, 1f))
+                    if (body.velocity != Vector3.zero && Raycast(body.transform.position + Vector3.up * 0.1f, Vector3.down, 1f))
                         body.velocity = Vector3.MoveTowards(body.velocity, Vector3.zero, Friction * dt);
                 }
             var colliders = Live();
