@@ -113,8 +113,9 @@ public static class Prefabs
     }
 
     /// <summary>A straight level along +z: the start point at the origin, stops at the given distances
-    /// (each with its stock heap of four start splines, the data's largest count, on the right, a stand and a policeman), the
-    /// final point with a policeman and six get-off splines beside it, two looping traffic roads with a car each, and a crash zone.</summary>
+    /// (each with its stock heap of four start splines, the data's largest count, on the right, a stand
+    /// and a policeman), the final point with a policeman and six get-off splines beside it, two looping
+    /// traffic roads with a car each, and a crash zone.</summary>
     static GameObject Level(string name, float[] stops, float final, float x)
     {
         var level = Obj(name);

@@ -128,9 +128,7 @@ namespace GameDataEditor
         public static string ReadString(Dictionary<string, JsonElement> dict, string field)
         {
             JsonElement value;
-            if (!dict.TryGetValue(field, out value))
-                return string.Empty;
-            if (value.ValueKind == JsonValueKind.String)
+            if (dict.TryGetValue(field, out value) && value.ValueKind == JsonValueKind.String)
                 return value.GetString();
             return string.Empty;
         }
