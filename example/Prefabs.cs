@@ -114,8 +114,9 @@ public static class Prefabs
 
     /// <summary>A straight level along +z: the start point at the origin, stops at the given distances
     /// (each with its stock heap of four start splines, the data's largest count, on the right, a stand
-    /// and a policeman), the final point with a policeman and six get-off splines beside it, two looping
-    /// traffic roads with a car each, and a crash zone.</summary>
+    /// and a policeman), the final point with a policeman and, beside it, a get-off spline for each
+    /// passenger of the largest load in the data (8), two looping traffic roads with a car each, and a
+    /// crash zone.</summary>
     static GameObject Level(string name, float[] stops, float final, float x)
     {
         var level = Obj(name);
@@ -146,7 +147,7 @@ public static class Prefabs
         finalPoint.AddComponent<ParkArea>();
         var parking = finalPoint.AddComponent<FinalParkingPoint>();
         parking.policeman = Person("FinalPoliceman", level.transform, x + 6, final + 6, 270);
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < 8; i++)
             parking.getOffPathCurvySpline.Add(Spline("GetOff" + i, level.transform, new Vector3(x + 3.5f, 0, final + 2), new Vector3(x + 6, 0, final - 4 + 1.5f * i)));
         creator.finalPoint = finalPoint;
         var roadA = Spline("RoadA", level.transform, new Vector3(-20, 0, 0), new Vector3(-20, 0, 100), new Vector3(-20, 0, 200));

@@ -128,7 +128,7 @@ public static class Shell
         if (off.Any()) sb.AppendLine("buttons off: " + string.Join(", ", off.Select(b => b.name)));
         foreach (var bar in Object.FindObjectsOfType<ImageSlot>())
             sb.AppendLine($"bar {bar.name}: {bar.nowImage.fillAmount:F2} of {bar.fullImage.fillAmount:F2}");
-        if (Garage.instanse != null)
+        if (Garage.instanse != null && Garage.instanse.cars.Count > 0)
         {
             var shown = Garage.instanse.GetNowCar();
             sb.AppendLine($"shown bus: {shown.Key} level {shown.nowLevel} paint {shown.nowpaint.Key} wheel {shown.nowwheel.Key}{(shown.isunlcok ? "" : " (locked)")}");
