@@ -118,11 +118,9 @@ public class BusRoadInfo : MonoBehaviour
                 }
 
                 swatLists[i].SkipWalk();
-
-                // Runs once per list item, so the finish callback fires several times during a
-                // skip.
-                FinishSwatWalk();
             }
+
+            FinishSwatWalk();
             
             CarParkGameRule.instanse.ToggleActionCameraView(ActionFlags.None);
         }

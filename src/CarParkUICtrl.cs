@@ -35,6 +35,7 @@ public class CarParkUICtrl : MonoBehaviour
 
     public void OpenPause()
     {
+        DOTween.Kill("ClosePause");
         pause.SetActive(true);
         UITween.ShowTween("Pause");
     }
@@ -42,11 +43,12 @@ public class CarParkUICtrl : MonoBehaviour
     public void ClosePause()
     {
         UITween.HideTween("Pause");
-        // Deactivation waits one second so the hide tween can finish before the panel disappears.
+        // Deactivation waits one second so the hide tween can finish before the panel disappears;
+        // reopening within that second cancels it.
         DOVirtual.DelayedCall(1, () =>
         {
             pause.SetActive(false);
-        });
+        }).SetId("ClosePause");
     }
 
     public void OpenFail()

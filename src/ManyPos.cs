@@ -29,10 +29,13 @@ public class ManyPos : MonoBehaviour
 	public void Save()
 	{
 
-		endParkPos = GameObject.Find("EndFinalPointLoad").transform.localPosition;
-		endParkRotation = GameObject.Find("EndFinalPointLoad").transform.localEulerAngles;
+		if (EndFinalPointLoad == null)
+			EndFinalPointLoad = GameObject.Find("EndFinalPointLoad");
+		endParkPos = EndFinalPointLoad.transform.localPosition;
+		endParkRotation = EndFinalPointLoad.transform.localEulerAngles;
 
-		carstarPositionObject = GameObject.Find("CarPositionCube");
+		if (carstarPositionObject == null)
+			carstarPositionObject = GameObject.Find("CarPositionCube");
 		carPos = carstarPositionObject.transform.position;
 		carRotation = carstarPositionObject.transform.eulerAngles;
 	}
@@ -40,16 +43,18 @@ public class ManyPos : MonoBehaviour
 	public void Load()
 	{    
 
-		// Find skips inactive objects, so CarPositionCube must be active here. It is hidden just
-		// below.
-		carstarPositionObject = GameObject.Find("CarPositionCube");
+		// Find skips inactive objects, so CarPositionCube is looked up only the first time, while
+		// it is still active. It is hidden just below.
+		if (carstarPositionObject == null)
+			carstarPositionObject = GameObject.Find("CarPositionCube");
 		carstarPositionObject.SetActive(false);
 		carstarPositionObject.transform.position=carPos;
 		carstarPositionObject.transform.eulerAngles=carRotation;
 
 
 
-		EndFinalPointLoad=GameObject.Find ("EndFinalPointLoad");
+		if (EndFinalPointLoad == null)
+			EndFinalPointLoad=GameObject.Find ("EndFinalPointLoad");
 		if(EndFinalPointLoad != null)
 		{
 			// A zero position means it was never saved, so the end point is hidden rather than

@@ -86,11 +86,11 @@ public class RoadMapCreator : MonoBehaviour
 		easyCountSave = easyCount;
 		mediumCountSave = mediumCount;
 		hardCountSave = hardCount;
-		// Caps the attempts at 1000, because a failed random pick uses one attempt and any count
-		// of 0 or less can stop the loop.
+		// Caps the attempts at 1000, because a failed random pick uses one attempt and a count
+		// with no tile of its kind would never run out.
 		int num = 1000;
-		// Stops as soon as any counter goes below zero.
-		while (easyCountSave >= 0 && mediumCountSave >= 0 && hardCountSave >= 0)
+		// Stops once every counter has run out.
+		while (easyCountSave > 0 || mediumCountSave > 0 || hardCountSave > 0)
 		{
 			CreatOne();
 			num--;
@@ -156,7 +156,11 @@ public class RoadMapCreator : MonoBehaviour
 	{
 		int num = Random.Range(0, maps.Length);
 		// A tile with several difficulty flags takes one from each counter; a flag with no count
-		// left drops the attempt.
+		// left drops the attempt before any counter is taken.
+		if ((maps[num].GetComponent<Map>().medium && mediumCountSave <= 0) || (maps[num].GetComponent<Map>().hard && hardCountSave <= 0))
+		{
+			return;
+		}
 		if (maps[num].GetComponent<Map>().easy)
 		{
 			if (easyCountSave <= 0)

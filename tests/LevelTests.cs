@@ -74,10 +74,11 @@ public class LevelTests
     public void Skip_finishes_the_walks_at_once()
     {
         Play.Level(1);
-        Play.Do("drive 0 38", "wait 10");
+        Play.Do("drive 0 38", "wait 1", "click schoolbus(Clone) SkipSwatWalk", "wait 9"); // the guards' walk out too
         Assert.NotNull(GameObject.Find("SkipButton"));
         Play.Do("click GameRule OnSkipButtonClick", "wait 3");
         Assert.Equal("2/5", Play.Text("GoodText"));
+        Assert.Single(DarkTonic.MasterAudio.MasterAudio.SoundsPlayed, "whistle");
         Assert.True(rule.userCar.canControl);
         Assert.Equal(0, Host.ExceptionCount);
     }

@@ -118,10 +118,9 @@ public class SceneScriptTests
     {
         Level(1);
         GameObject end = GameObject.Find("EndFinalPointLoad"), cube = GameObject.Find("CarPositionCube");
-        Do("click ManyPos LoadPositionsInfo");
+        Do("click ManyPos LoadPositionsInfo", "click ManyPos LoadPositionsInfo");
         Assert.False(end.activeSelf || cube.activeSelf);
         end.SetActive(true);
-        cube.SetActive(true);
         end.transform.localPosition = new Vector3(1, 0, 2);
         cube.transform.eulerAngles = new Vector3(0, 45, 0);
         Do("click ManyPos SavePositionsInfo");
@@ -171,13 +170,15 @@ public class SceneScriptTests
     {
         Level(1);
         var roads = Find<RoadMapCreator>("RoadBuilder");
+        roads.maps = roads.maps.Append(roads.startMap).ToArray(); // a tile of no difficulty, taken freely
         foreach (var (easy, medium, hard) in new[] { (0, 0, 0), (2, 0, 1), (1, 3, 2), (3, 2, 1) })
         {
             (roads.easyCount, roads.mediumCount, roads.hardCount) = (easy, medium, hard);
             Do("click RoadBuilder CreatMap");
             var tiles = roads.loadmap;
             int Count(string n) => tiles.Count(t => t.name == n);
-            Assert.True(Count("Straight") <= easy && Count("Turn") <= medium && Count("Cross") <= hard);
+            Assert.Equal((easy, medium, hard), (Count("Straight"), Count("Turn"), Count("Cross")));
+            Assert.NotEqual("Start", tiles[^2].name); // the road ends with the last counted tile
             Assert.Equal((tiles.Count - 2) * 13, roads.BestTime);
             for (int i = 1; i < tiles.Count; i++)
             {
