@@ -155,34 +155,23 @@ public class RoadMapCreator : MonoBehaviour
 	private void CreatOne()
 	{
 		int num = Random.Range(0, maps.Length);
+		Map tile = maps[num].GetComponent<Map>();
 		// A tile with several difficulty flags takes one from each counter; a flag with no count
 		// left drops the attempt before any counter is taken.
-		if ((maps[num].GetComponent<Map>().medium && mediumCountSave <= 0) || (maps[num].GetComponent<Map>().hard && hardCountSave <= 0))
+		if ((tile.easy && easyCountSave <= 0) || (tile.medium && mediumCountSave <= 0) || (tile.hard && hardCountSave <= 0))
 		{
 			return;
 		}
-		if (maps[num].GetComponent<Map>().easy)
+		if (tile.easy)
 		{
-			if (easyCountSave <= 0)
-			{
-				return;
-			}
 			easyCountSave--;
 		}
-		if (maps[num].GetComponent<Map>().medium)
+		if (tile.medium)
 		{
-			if (mediumCountSave <= 0)
-			{
-				return;
-			}
 			mediumCountSave--;
 		}
-		if (maps[num].GetComponent<Map>().hard)
+		if (tile.hard)
 		{
-			if (hardCountSave <= 0)
-			{
-				return;
-			}
 			hardCountSave--;
 		}
 		Vector2 inMapVec;
