@@ -284,7 +284,7 @@ public class AICar : MonoBehaviour
         }
         else
         {
-            if (Physics.Raycast(transform.position + this.transform.transform.up * 0.1f, -this.transform.transform.up, 1f, groundLayer))
+            if (Physics.Raycast(transform.position + transform.up * 0.1f, -transform.up, 1f, groundLayer))
             {
                 isRun = true;
             }

@@ -71,14 +71,10 @@ public class BusParkMission : MonoBehaviour
 
         //存在多余没又使用的开始点
 
-        var removecount = missionStockHeap.startPositionCurvySpline.Count - targetCriminalCount;
-
-        for (int i = targetCriminalCount; i <missionStockHeap.startPositionCurvySpline.Count; i--,i++)
+        for (int i = targetCriminalCount; i <missionStockHeap.startPositionCurvySpline.Count;)
         {
-            var index = i;
-
-            Destroy(missionStockHeap.startPositionCurvySpline[index].gameObject);
-            missionStockHeap.startPositionCurvySpline.RemoveAt(index);
+            Destroy(missionStockHeap.startPositionCurvySpline[i].gameObject);
+            missionStockHeap.startPositionCurvySpline.RemoveAt(i);
         }
 
         for (int i = 0; i < missionStockHeap.startPositionCurvySpline.Count; i++)
@@ -229,9 +225,7 @@ public class BusParkMission : MonoBehaviour
     /// </summary>
     public static int ComparentDencePeople(DancePeople a, DancePeople b)
     {
-        int result = 0;
-        result = a.transform.GetSiblingIndex() - b.transform.GetSiblingIndex();
-        return result;
+        return a.transform.GetSiblingIndex() - b.transform.GetSiblingIndex();
     }
 
     private void NextPeople()
@@ -347,7 +341,7 @@ public class BusParkMission : MonoBehaviour
                 }
             }
 
-            gameObject.transform.gameObject.SetActive(false);
+            gameObject.SetActive(false);
             this.enabled = false;
 
             info.SwatGetInCar();

@@ -136,18 +136,18 @@ public class CarParkGameRule : MonoBehaviour {
 
         roadMapCreator = levelObjectParent.GetComponent<LevelCreator>();
 
-        GameObject tempObject = roadMapCreator.startPoint;
+        GameObject startPoint = roadMapCreator.startPoint;
         // The start point marker is hidden once the bus is placed on it; its transform is still
         // used as the spawn pose.
-        tempObject.gameObject.SetActive(false);
+        startPoint.SetActive(false);
 
-        GameObject currentCarObject = (GameObject)Instantiate(Resources.Load("Bus/" + Main.Sington().GetUserData().nowcar), tempObject.transform.position, tempObject.transform.rotation);
+        GameObject currentCarObject = (GameObject)Instantiate(Resources.Load("Bus/" + Main.Sington().GetUserData().nowcar), startPoint.transform.position, startPoint.transform.rotation);
         userCar = currentCarObject.GetComponent<RCCCarControllerV2>();
         userCarPartyBus = currentCarObject.GetComponent<PartyBus>();
         userCarMapPoint = currentCarObject.GetComponent<MiniMapPoint>();
 
-        userCar.gameObject.transform.position = tempObject.transform.position;
-        userCar.gameObject.transform.rotation = tempObject.transform.rotation;
+        userCar.transform.position = startPoint.transform.position;
+        userCar.transform.rotation = startPoint.transform.rotation;
 
         arrowTrigger = GameObject.Find("ArrowCube").GetComponent<ArrowTriger>();
         arrowTrigger.exit = roadMapCreator.finalPoint;
@@ -546,7 +546,7 @@ public class CarParkGameRule : MonoBehaviour {
         DOVirtual.DelayedCall(1f, () =>
         {
             DarkTonic.MasterAudio.MasterAudio.PlaySound("LevelComplete");
-        }).SetUpdate(true); ;
+        }).SetUpdate(true);
 
         DOVirtual.DelayedCall(2f, ShowWinUI).SetUpdate(true);
     }
@@ -872,9 +872,9 @@ public class CarParkGameRule : MonoBehaviour {
     /// <returns></returns>
     public BusParkMission CheckForNearestBusParkMission(Transform currentTargetPosition)
     {
-        // Despite its name, this holds a plain distance on the ground plane, not a squared one.
-        // Disabled or destroyed missions are ignored, and null is returned when none qualify.
-        float sqrMagnitudeDistance = float.MaxValue;
+        // Distances are measured on the ground plane. Disabled or destroyed missions are ignored,
+        // and null is returned when none qualify.
+        float nearestDistance = float.MaxValue;
         int targetIndex = -1;
         for (int i = 0; i < parkMission.Count; i++)
         {
@@ -882,9 +882,9 @@ public class CarParkGameRule : MonoBehaviour {
             { 
                 Vector3 distanceVector3 = currentTargetPosition.position - parkMission[i].transform.position;
                 distanceVector3.y = 0;
-                if (distanceVector3.magnitude < sqrMagnitudeDistance)
+                if (distanceVector3.magnitude < nearestDistance)
                 {
-                    sqrMagnitudeDistance = distanceVector3.magnitude;
+                    nearestDistance = distanceVector3.magnitude;
                     targetIndex = i;
                 }
             }

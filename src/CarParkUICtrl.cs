@@ -103,8 +103,8 @@ public class CarParkUICtrl : MonoBehaviour
     {
         // Splits the remaining time into whole minutes and seconds, e.g. 125.7 gives minute 2 and
         // second 5, shown as "02:05".
-        int minute = (int)((float)gameRule.time / 60);
-        int second = (int)((float)gameRule.time - minute * 60);
+        int minute = (int)(gameRule.time / 60);
+        int second = (int)(gameRule.time - minute * 60);
         gameTimeText.text = minute.ToString("00") + ":" + second.ToString("00");
     }
 
@@ -112,11 +112,11 @@ public class CarParkUICtrl : MonoBehaviour
     /// Returns false when no skip button is assigned, letting callers know the toggle had no
     /// effect.
     /// </summary>
-    public bool ToggleSkipButton(bool flag)
+    public bool ToggleSkipButton(bool show)
     {
         if (null != skipButton)
         {
-            skipButton.gameObject.SetActive(flag);
+            skipButton.gameObject.SetActive(show);
             return true;
         }
         return false;

@@ -198,15 +198,15 @@ public class DancePeople : MonoBehaviour
         {
             // The target yaw is read by temporarily facing the waypoint, then the rotation is
             // restored and turned at up to 300 degrees per second.
-            Quaternion v = this.transform.rotation;
+            Quaternion rotation = this.transform.rotation;
 
             this.transform.forward = walkPoints[nowPoint].position - this.transform.position;
 
-            Vector3 v3 = new Vector3(0, transform.eulerAngles.y, 0);
+            Vector3 targetAngles = new Vector3(0, transform.eulerAngles.y, 0);
 
-            this.transform.rotation = v;
+            this.transform.rotation = rotation;
 
-            this.transform.rotation = Quaternion.RotateTowards(this.transform.rotation, Quaternion.Euler(v3), 300 * Time.deltaTime);
+            this.transform.rotation = Quaternion.RotateTowards(this.transform.rotation, Quaternion.Euler(targetAngles), 300 * Time.deltaTime);
 
             this.transform.Translate(0, 0, walkForwardSpeed * Time.deltaTime);
             if (true == inGetOnState)

@@ -44,7 +44,7 @@ public class FinalParkingPoint : MonoBehaviour
 		info.SwatGetOffCar();
 		// Scaling to zero hides the point while the script keeps running, since Update must still
 		// watch the walkers.
-		base.transform.localScale = Vector3.zero;
+		transform.localScale = Vector3.zero;
 	}
 
 	public void GetOffStandInLineGetReady()
@@ -99,14 +99,14 @@ public class FinalParkingPoint : MonoBehaviour
 	/// </summary>
 	public float getNextInterval()
 	{
-		float num = getInInterval;
+		float result = getInInterval;
 		// Checks nowindex before reading the list, so calls at the first or past the last person
 		// return getInInterval.
 		if (nowindex < list.Count && nowindex != 0 && list[nowindex].walkTime > list[nowindex - 1].walkTime)
 		{
-			num -= Mathf.Clamp(list[nowindex].walkTime - list[nowindex - 1].walkTime, 0f, num - minGetInInterval);
+			result -= Mathf.Clamp(list[nowindex].walkTime - list[nowindex - 1].walkTime, 0f, result - minGetInInterval);
 		}
-		return num;
+		return result;
 	}
 
 	private void Update()
@@ -123,8 +123,8 @@ public class FinalParkingPoint : MonoBehaviour
 				return;
 			}
 		}
-		base.transform.gameObject.SetActive(false);
-		base.enabled = false;
+		gameObject.SetActive(false);
+		enabled = false;
 		UITween.HideTween("OpenBusDoor");
 		NotificationCenter.DefaultCenter.PostNotification(this, "MissionComplete");
 	}

@@ -59,9 +59,9 @@ public class Garage : ZallalinComponent
         {
             // The show model is loaded from Resources under ShowBus using the car's toshow name
             // and parented to busSpace.
-            GameObject cardata = (GameObject)(Instantiate(Resources.Load("ShowBus/" + cars[i].toshow)) );
-            cardata.transform.SetParent(busSpace,false);
-            carShows.Add(cardata);
+            GameObject carShow = (GameObject)Instantiate(Resources.Load("ShowBus/" + cars[i].toshow));
+            carShow.transform.SetParent(busSpace,false);
+            carShows.Add(carShow);
             // Selects the user's saved car; if none matches, nowCar stays at its inspector value.
             if (cars[i].Key == Main.Sington().GetUserData().nowcar)
             {
@@ -345,7 +345,7 @@ public class Garage : ZallalinComponent
 		}
 	}
 
-    bool flag;
+    bool isDragging;
     Vector3 lastTouchPos;
     bool isMove;
     void Update()
@@ -355,7 +355,7 @@ public class Garage : ZallalinComponent
 
     void TouchMove()
     {
-        if (flag)
+        if (isDragging)
         {
             if (Input.GetMouseButtonDown(0))
             {
@@ -363,24 +363,24 @@ public class Garage : ZallalinComponent
                 lastTouchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             }
 
-            // A horizontal drag beyond 0.5 world units switches cars once, then flag stops further
-            // switching until reset.
+            // A horizontal drag beyond 0.5 world units switches cars once, then isDragging stops
+            // further switching until reset.
             Vector3 dis = lastTouchPos - Camera.main.ScreenToWorldPoint(Input.mousePosition);
             if (dis.x > 0.5f)
             {
-                flag = false;
+                isDragging = false;
                 OnLeft();
             }
             else if (dis.x < -0.5f)
             {
-                flag = false;
+                isDragging = false;
                 OnRight();
             }
         }
-        // Releasing the mouse always clears flag.
+        // Releasing the mouse always clears isDragging.
         if (Input.GetMouseButtonUp(0))
         {
-            flag = false;
+            isDragging = false;
         }
     }
 

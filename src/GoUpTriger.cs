@@ -33,19 +33,19 @@ public class GoUpTriger : MonoBehaviour
     private void DoUnRide()
     {
 
-        Hashtable h = new Hashtable();
-        h.Add("RideCar", this);
+        Hashtable data = new Hashtable();
+        data.Add("RideCar", this);
         // The vehicle is disabled before observers hear of the dismount.
         car.GetComponent<VehicleController>().isCanUse = false;
-        NotificationCenter.DefaultCenter.PostNotification(this, "UnRideCar", h);
+        NotificationCenter.DefaultCenter.PostNotification(this, "UnRideCar", data);
     }
 
     private void DoRide()
     {
         car.GetComponent<VehicleController>().isCanUse = true;
-        Hashtable h = new Hashtable();
-        h.Add("RideCar", this);
-        NotificationCenter.DefaultCenter.PostNotification(this, "RideCar", h);
+        Hashtable data = new Hashtable();
+        data.Add("RideCar", this);
+        NotificationCenter.DefaultCenter.PostNotification(this, "RideCar", data);
     }
 
     /// <summary>

@@ -66,7 +66,7 @@ public class ManyPos : MonoBehaviour
 			}
 			else
 			{   
-				EndFinalPointLoad.gameObject.SetActive(false);
+				EndFinalPointLoad.SetActive(false);
 			}
 		}
 	}

@@ -30,7 +30,7 @@ public class ObjectActiveTrigger : MonoBehaviour
 		{
 			// Disables the script with no target, but trigger messages still reach disabled
 			// scripts; the null check in ToggleObjectActive covers that.
-			base.enabled = false;
+			enabled = false;
 		}
 	}
 
@@ -45,7 +45,7 @@ public class ObjectActiveTrigger : MonoBehaviour
 		}
 		else
 		{
-			base.enabled = false;
+			enabled = false;
 		}
 	}
 

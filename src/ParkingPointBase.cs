@@ -23,7 +23,7 @@ public class ParkingPointBase : MonoBehaviour
 
 	public void Awake()
 	{
-		mTransform = base.gameObject.transform;
+		mTransform = transform;
 	}
 
 	public void Start()

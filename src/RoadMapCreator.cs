@@ -71,12 +71,12 @@ public class RoadMapCreator : MonoBehaviour
 				// Finds prefabs by name; a stored name with no matching prefab is skipped.
 				if (mapsName[i] == maps[j].name)
 				{
-					UnityEngine.Object.Instantiate(maps[j], mapsPosition[i], Quaternion.Euler(mapsAnlge[i]));
+					Instantiate(maps[j], mapsPosition[i], Quaternion.Euler(mapsAnlge[i]));
 				}
 			}
 		}
-		UnityEngine.Object.Instantiate(startMap, startMapPosition, Quaternion.Euler(startMapAngle));
-		UnityEngine.Object.Instantiate(endMap, endMapPosition, Quaternion.Euler(endMapAngle));
+		Instantiate(startMap, startMapPosition, Quaternion.Euler(startMapAngle));
+		Instantiate(endMap, endMapPosition, Quaternion.Euler(endMapAngle));
 	}
 
 	[ContextMenu("CreatMap")]
@@ -88,25 +88,25 @@ public class RoadMapCreator : MonoBehaviour
 		hardCountSave = hardCount;
 		// Caps the attempts at 1000, because a failed random pick uses one attempt and a count
 		// with no tile of its kind would never run out.
-		int num = 1000;
+		int triesLeft = 1000;
 		// Stops once every counter has run out.
 		while (easyCountSave > 0 || mediumCountSave > 0 || hardCountSave > 0)
 		{
 			CreatOne();
-			num--;
-			if (num <= 0)
+			triesLeft--;
+			if (triesLeft <= 0)
 			{
 				break;
 			}
 		}
-		Map map = ((GameObject)UnityEngine.Object.Instantiate(startMap, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f))).GetComponent<Map>();
+		Map map = Instantiate(startMap, Vector3.zero, Quaternion.identity).GetComponent<Map>();
 		loadmap.Insert(0, map);
-		map.transform.parent = base.transform;
+		map.transform.parent = transform;
 		startMapPosition = map.transform.position;
 		startMapAngle = map.transform.eulerAngles;
 		// The end tile goes one cell past the last tile's exit.
 		nowVec += loadmap[loadmap.Count - 1].outMapVec;
-		map = ((GameObject)UnityEngine.Object.Instantiate(endMap, new Vector3(nowVec.x * 130f, 0f, nowVec.y * 130f), Quaternion.Euler(0f, 0f, 0f))).GetComponent<Map>();
+		map = Instantiate(endMap, new Vector3(nowVec.x * 130f, 0f, nowVec.y * 130f), Quaternion.identity).GetComponent<Map>();
 		// Turns the end tile to face back along the exit direction; later checks override earlier
 		// ones.
 		if (loadmap[loadmap.Count - 1].outMapVec.x == 1f)
@@ -123,10 +123,10 @@ public class RoadMapCreator : MonoBehaviour
 		}
 		if (loadmap[loadmap.Count - 1].outMapVec.y == -1f)
 		{
-			map.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+			map.transform.localEulerAngles = Vector3.zero;
 		}
 		loadmap.Add(map);
-		map.transform.parent = base.transform;
+		map.transform.parent = transform;
 		endMapPosition = map.transform.position;
 		endMapAngle = map.transform.eulerAngles;
 		// Example: 10 tiles gives a BestTime of 130.
@@ -142,7 +142,7 @@ public class RoadMapCreator : MonoBehaviour
 			if (loadmap[i] != null)
 			{
 				// DestroyImmediate is used because this also runs from the editor context menu.
-				UnityEngine.Object.DestroyImmediate(loadmap[i].gameObject);
+				DestroyImmediate(loadmap[i].gameObject);
 			}
 		}
 		mapIndex.Clear();
@@ -154,8 +154,8 @@ public class RoadMapCreator : MonoBehaviour
 
 	private void CreatOne()
 	{
-		int num = Random.Range(0, maps.Length);
-		Map tile = maps[num].GetComponent<Map>();
+		int index = Random.Range(0, maps.Length);
+		Map tile = maps[index].GetComponent<Map>();
 		// A tile with several difficulty flags takes one from each counter; a flag with no count
 		// left drops the attempt before any counter is taken.
 		if ((tile.easy && easyCountSave <= 0) || (tile.medium && mediumCountSave <= 0) || (tile.hard && hardCountSave <= 0))
@@ -186,10 +186,10 @@ public class RoadMapCreator : MonoBehaviour
 		}
 		nowVec += inMapVec;
 		// Example: after two steps of (0,1), nowVec is (0,2), which places the tile at z=260.
-		Map map = ((GameObject)UnityEngine.Object.Instantiate(maps[num], new Vector3(nowVec.x * 130f, 0f, nowVec.y * 130f), Quaternion.Euler(0f, 0f, 0f))).GetComponent<Map>();
-		map.gameObject.name = maps[num].name;
+		Map map = Instantiate(maps[index], new Vector3(nowVec.x * 130f, 0f, nowVec.y * 130f), Quaternion.identity).GetComponent<Map>();
+		map.gameObject.name = maps[index].name;
 		map.ChooseRotateRandom(inMapVec);
-		map.transform.parent = base.transform;
+		map.transform.parent = transform;
 		loadmap.Add(map);
 		mapIndex.Add(nowVec);
 		mapsName.Add(map.gameObject.name);

@@ -7,7 +7,7 @@ public class Test02 : MonoBehaviour
 	private void Start()
 	{
 		// Logs the angle between the two forward vectors, 0 to 180 degrees.
-		Debug.Log(Vector3.Angle(base.gameObject.transform.forward, obj.forward));
+		Debug.Log(Vector3.Angle(transform.forward, obj.forward));
 	}
 
 	private void Update()

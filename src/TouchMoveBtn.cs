@@ -8,7 +8,7 @@ public class TouchMoveBtn : MonoBehaviour, IPointerDownHandler, IEventSystemHand
 {
 	private Vector3 lastTouchPos;
 
-	private bool flag;
+	private bool isDragging;
 
 	public void OnPointerDown(PointerEventData eventData)
 	{
@@ -24,26 +24,26 @@ public class TouchMoveBtn : MonoBehaviour, IPointerDownHandler, IEventSystemHand
 		if (Input.GetMouseButtonDown(0))
 		{
 			lastTouchPos = Input.mousePosition;
-			flag = true;
+			isDragging = true;
 		}
-		if (flag)
+		if (isDragging)
 		{
-			Vector3 vector = lastTouchPos - Input.mousePosition;
-			if (vector.x > 2f)
+			Vector3 drag = lastTouchPos - Input.mousePosition;
+			if (drag.x > 2f)
 			{
-				// Clears the flag so one drag moves only one step, not one step per frame.
-				flag = false;
+				// Clears isDragging so one drag moves only one step, not one step per frame.
+				isDragging = false;
 				Garage.instanse.OnRight();
 			}
-			else if (vector.x < -2f)
+			else if (drag.x < -2f)
 			{
-				flag = false;
+				isDragging = false;
 				Garage.instanse.OnLeft();
 			}
 		}
 		if (Input.GetMouseButtonUp(0))
 		{
-			flag = false;
+			isDragging = false;
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class TransmissionControl : MonoBehaviour
 {
-	public string[] nameList = new string[4]
+	public string[] nameList = new string[]
 	{
 		"Box",
 		"Stone",
@@ -61,7 +60,7 @@ public class TransmissionControl : MonoBehaviour
 	private void Awake()
 	{
 		// Moves out of the root hierarchy so this object does not move with its old root.
-		base.transform.parent = base.transform.root.parent;
+		transform.parent = transform.root.parent;
 	}
 
 	public void StartTransmit()
@@ -83,7 +82,7 @@ public class TransmissionControl : MonoBehaviour
 		GameObject.Find("GoodTriger").GetComponent<GoodTriger>().Show();
 		for (int i = 0; i < goods.Count; i++)
 		{
-			UnityEngine.Object.Destroy(goods[i]);
+			Destroy(goods[i]);
 		}
 		CarParkGameRule.instanse.userCar.canControl = true;
 	}
@@ -102,8 +101,8 @@ public class TransmissionControl : MonoBehaviour
 
 	private void Init()
 	{
-		velocitySpeed = base.transform.TransformVector(velocitySpeed);
-		localAngle = base.transform.TransformVector(new Vector3(0f, 0f, 340f));
+		velocitySpeed = transform.TransformVector(velocitySpeed);
+		localAngle = transform.TransformVector(new Vector3(0f, 0f, 340f));
 	}
 
 	private void Update()
@@ -120,25 +119,25 @@ public class TransmissionControl : MonoBehaviour
 			{
 				needGoods = false;
 				// Picks from indices 0 to 6, so GoodTriger.goods needs at least 7 entries.
-				movingGameObject = UnityEngine.Object.Instantiate(GameObject.Find("GoodTriger").GetComponent<GoodTriger>().goods[UnityEngine.Random.Range(0, 7)].gameObject);
-				if ((bool)base.transform.FindChild("StartPoint"))
+				movingGameObject = Instantiate(GameObject.Find("GoodTriger").GetComponent<GoodTriger>().goods[Random.Range(0, 7)].gameObject);
+				if (transform.FindChild("StartPoint"))
 				{
-					movingGameObject.transform.forward = base.transform.FindChild("StartPoint").forward;
-					movingGameObject.transform.position = base.transform.FindChild("StartPoint").position;
+					movingGameObject.transform.forward = transform.FindChild("StartPoint").forward;
+					movingGameObject.transform.position = transform.FindChild("StartPoint").position;
 				}
 				movingGameObject.SetActive(true);
 				movingGameObject.GetComponent<Collider>().material = newMaterial;
-				movingGameObject.transform.parent = base.transform;
+				movingGameObject.transform.parent = transform;
 				// Set to this parent and then to null, so the good ends up at the root.
 				movingGameObject.transform.parent = null;
 				// Its name marks it as the current good for OnCollisionExit.
-				movingGameObject.gameObject.name = goodsName;
+				movingGameObject.name = goodsName;
 				objectIndex++;
 				goods.Add(movingGameObject);
 				if (objectIndex == goodsCount)
 				{
 					// After the last spawn, the fade calls StopTransmit.
-					FadeEffect.DoFade(0.5f, base.gameObject, "StopTransmit", 0.5f);
+					FadeEffect.DoFade(0.5f, gameObject, "StopTransmit", 0.5f);
 				}
 			}
 			else
@@ -148,11 +147,11 @@ public class TransmissionControl : MonoBehaviour
 		}
 		if (movingGameObject != null)
 		{
-			Vector3 vector = base.transform.FindChild("StartPoint").forward * 7f;
-			vector.y = 0f;
+			Vector3 velocity = transform.FindChild("StartPoint").forward * 7f;
+			velocity.y = 0f;
 			// Velocity is set every frame, so the good moves at a flat 7 along StartPoint, with y
 			// zeroed.
-			movingGameObject.GetComponent<Rigidbody>().velocity = vector;
+			movingGameObject.GetComponent<Rigidbody>().velocity = velocity;
 		}
 	}
 
@@ -170,7 +169,7 @@ public class TransmissionControl : MonoBehaviour
 	/// </summary>
 	private void OnCollisionExit(Collision collisionInfo)
 	{
-		if (!(collisionInfo.gameObject.name == goodsName))
+		if (collisionInfo.gameObject.name != goodsName)
 		{
 			return;
 		}
@@ -178,14 +177,13 @@ public class TransmissionControl : MonoBehaviour
 		{
 			movingGameObject.GetComponent<Rigidbody>().freezeRotation = false;
 			movingGameObject.transform.parent = null;
-			PhysicMaterial physicMaterial = new PhysicMaterial();
-			movingGameObject.GetComponent<Collider>().material = physicMaterial;
+			movingGameObject.GetComponent<Collider>().material = new PhysicMaterial();
 			movingGameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 			// The rename stops this good from starting this step again.
-			movingGameObject.gameObject.name = "Good";
-			Vector3 vector = GameObject.Find("DropTarget").transform.position - movingGameObject.transform.position;
-			vector.y = movingGameObject.GetComponent<Rigidbody>().velocity.y;
-			movingGameObject.GetComponent<Rigidbody>().velocity = vector.normalized * movingGameObject.GetComponent<Rigidbody>().velocity.magnitude * 0.7f;
+			movingGameObject.name = "Good";
+			Vector3 direction = GameObject.Find("DropTarget").transform.position - movingGameObject.transform.position;
+			direction.y = movingGameObject.GetComponent<Rigidbody>().velocity.y;
+			movingGameObject.GetComponent<Rigidbody>().velocity = direction.normalized * movingGameObject.GetComponent<Rigidbody>().velocity.magnitude * 0.7f;
 			sendspeed -= 1f;
 		}
 		needGoods = true;

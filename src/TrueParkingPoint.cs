@@ -20,10 +20,10 @@ public class TrueParkingPoint : ParkingPointBase
 	{
 		if (isActive && cube01.time > stopTime && cube02.time > stopTime && Mathf.Abs(CarParkGameRule.instanse.userCar.transform.InverseTransformPoint(mTransform.position).x) < offset_x)
 		{
-			float num = Mathf.Abs(mTransform.eulerAngles.y - cube02.hitObject.transform.eulerAngles.y);
+			float yawGap = Mathf.Abs(mTransform.eulerAngles.y - cube02.hitObject.transform.eulerAngles.y);
 			// Also accepts values above 340 because a yaw gap near 360 degrees means almost lined
 			// up.
-			if (num < 20f || num > 340f)
+			if (yawGap < 20f || yawGap > 340f)
 			{
 				isActive = false;
 				TransmissionControl.GetInstance().StartTransmit();
