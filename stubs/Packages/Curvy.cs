@@ -55,17 +55,17 @@ public class CurvySpline : MonoBehaviour
     {
         get
         {
-            var p = Positions();
+            var positions = Positions();
             float length = 0;
-            for (int i = 1; i < p.Count; i++)
-                length += Vector3.Distance(p[i - 1], p[i]);
+            for (int i = 1; i < positions.Count; i++)
+                length += Vector3.Distance(positions[i - 1], positions[i]);
             return length;
         }
     }
 
     public void RefreshImmediately(bool controlPoints, bool segments, bool skipIfInitialized)
     {
-        var unused = ControlPoints;
+        _ = ControlPoints;
     }
 
     public float TFToDistance(float tf)
@@ -101,24 +101,24 @@ public class CurvySpline : MonoBehaviour
     // The rotation looking along the polyline at tf.
     public Quaternion GetOrientationFast(float tf)
     {
-        var p = Positions();
+        var positions = Positions();
         int segment;
-        float f;
-        if (!Locate(p, tf, out segment, out f))
+        float fraction;
+        if (!Locate(positions, tf, out segment, out fraction))
             return Quaternion.identity;
-        return Quaternion.LookRotation(p[segment + 1] - p[segment], Vector3.up);
+        return Quaternion.LookRotation(positions[segment + 1] - positions[segment], Vector3.up);
     }
 
     Vector3 Interpolate(float tf)
     {
-        var p = Positions();
-        if (p.Count == 0)
+        var positions = Positions();
+        if (positions.Count == 0)
             return transform.position;
         int segment;
-        float f;
-        if (!Locate(p, tf, out segment, out f))
-            return p[0];
-        return Vector3.Lerp(p[segment], p[segment + 1], f);
+        float fraction;
+        if (!Locate(positions, tf, out segment, out fraction))
+            return positions[0];
+        return Vector3.Lerp(positions[segment], positions[segment + 1], fraction);
     }
 
     List<Vector3> Positions()
@@ -130,23 +130,23 @@ public class CurvySpline : MonoBehaviour
     }
 
     // Finds the segment (of non-zero length) holding tf and the fraction within it.
-    static bool Locate(List<Vector3> p, float tf, out int segment, out float f)
+    static bool Locate(List<Vector3> positions, float tf, out int segment, out float fraction)
     {
         segment = -1;
-        f = 0;
+        fraction = 0;
         float length = 0;
-        for (int i = 1; i < p.Count; i++)
-            length += Vector3.Distance(p[i - 1], p[i]);
+        for (int i = 1; i < positions.Count; i++)
+            length += Vector3.Distance(positions[i - 1], positions[i]);
         if (length <= 0)
             return false;
         float rest = Mathf.Clamp01(tf) * length;
-        for (int i = 0; i + 1 < p.Count; i++)
+        for (int i = 0; i + 1 < positions.Count; i++)
         {
-            float d = Vector3.Distance(p[i], p[i + 1]);
+            float d = Vector3.Distance(positions[i], positions[i + 1]);
             if (d <= 0)
                 continue;
             segment = i;
-            f = Mathf.Clamp01(rest / d);
+            fraction = Mathf.Clamp01(rest / d);
             if (rest <= d)
                 break;
             rest -= d;

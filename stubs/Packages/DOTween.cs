@@ -163,17 +163,17 @@ namespace DG.Tweening
             float start = 0;
             for (int i = 0; i < items.Count && time >= start; i++)
             {
-                var t = items[i];
-                float full = t.delay + t.Duration;
+                var item = items[i];
+                float full = item.delay + item.Duration;
                 float local = Math.Min(time - start, full);
                 if (!reached[i])
                 {
-                    if (local >= t.delay)
-                        t.Goto(local - t.delay);
+                    if (local >= item.delay)
+                        item.Goto(local - item.delay);
                     if (local >= full)
                     {
                         reached[i] = true;
-                        t.onComplete?.Invoke();
+                        item.onComplete?.Invoke();
                     }
                 }
                 start += full;
@@ -216,16 +216,16 @@ namespace DG.Tweening
         // Kills the tweens with this id (or this target); complete runs their end first.
         public static int Kill(object targetOrId, bool complete = false)
         {
-            int n = 0;
+            int killed = 0;
             foreach (var t in tweens.ToArray())
             {
                 if (!t.active || !(Equals(t.id, targetOrId) || t.HasTarget(targetOrId)))
                     continue;
-                n++;
+                killed++;
                 Run(t, () => t.Kill(complete));
             }
             tweens.RemoveAll(t => !t.active);
-            return n;
+            return killed;
         }
 
         static void Update()
