@@ -25,22 +25,22 @@ public static class Shell
 
     public static string Run(string line)
     {
-        string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (w.Length == 0) return "";
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return "";
         try
         {
-            switch (w[0])
+            switch (words[0])
             {
-                case "click" when w.Length >= 3: return Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
-                case "wait" when w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float s):
-                    Host.RunSeconds(s);
-                    return "waited " + s + " s";
-                case "drive" when w.Length >= 3: return Drive(w.Skip(1).ToArray());
-                case "key" when w.Length == 2 && Enum.TryParse(w[1], true, out KeyCode key):
+                case "click" when words.Length >= 3: return Click(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+                case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+                    Host.RunSeconds(seconds);
+                    return "waited " + seconds + " s";
+                case "drive" when words.Length >= 3: return Drive(words.Skip(1).ToArray());
+                case "key" when words.Length == 2 && Enum.TryParse(words[1], true, out KeyCode key):
                     Input.PressKey(key);
                     Host.RunFrame();
                     return "key " + key;
-                case "drag" when w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx):
+                case "drag" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx):
                     var start = new Vector3(400, 300, 0);
                     Input.SetMouse(start, true);
                     Host.RunFrame();
@@ -90,11 +90,11 @@ public static class Shell
         CarParkGameRule.instanse != null && CarParkGameRule.instanse.userCar != null ? CarParkGameRule.instanse.userCar : Object.FindObjectOfType<RCCCarControllerV2>();
 
     /// <summary>The player's vehicle goes to (x, z) in a straight line at DriveSpeed, as driving would.</summary>
-    static string Drive(string[] a)
+    static string Drive(string[] args)
     {
         var car = Vehicle;
         if (car == null) return "no vehicle to drive";
-        float x = float.Parse(a[0], CultureInfo.InvariantCulture), z = float.Parse(a[1], CultureInfo.InvariantCulture);
+        float x = float.Parse(args[0], CultureInfo.InvariantCulture), z = float.Parse(args[1], CultureInfo.InvariantCulture);
         Vector3 target = new Vector3(x, car.transform.position.y, z);
         for (int frames = 0; frames < 20000; frames++)
         {
@@ -107,7 +107,7 @@ public static class Shell
             Host.RunFrame();
             if (car == null) return "the vehicle is gone";
         }
-        if (a.Length > 2) car.transform.rotation = Quaternion.Euler(0, float.Parse(a[2], CultureInfo.InvariantCulture), 0);
+        if (args.Length > 2) car.transform.rotation = Quaternion.Euler(0, float.Parse(args[2], CultureInfo.InvariantCulture), 0);
         Host.RunFrame();
         return "drove to " + car.transform.position;
     }

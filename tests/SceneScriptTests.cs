@@ -183,12 +183,12 @@ public class SceneScriptTests
             for (int i = 1; i < tiles.Count; i++)
             {
                 Transform t = tiles[i].transform;
-                Vector3 road = Flat(tiles[i - 1].outMapVec), a = t.InverseTransformDirection(road);
+                Vector3 road = Flat(tiles[i - 1].outMapVec), entry = t.InverseTransformDirection(road);
                 Assert.Equal(tiles[i - 1].transform.position + road * 130, t.position);
-                if (i == tiles.Count - 1) { Assert.True(a == Vector3.back); break; }
-                Vector3 e = Flat(roads.maps.First(m => m.name == t.name).GetComponent<Map>().outMapVec);
-                Vector3 b = t.InverseTransformDirection(Flat(tiles[i].outMapVec));
-                Assert.True(a == Vector3.forward && b == e || a == -e && b == Vector3.back);
+                if (i == tiles.Count - 1) { Assert.True(entry == Vector3.back); break; }
+                Vector3 prefabExit = Flat(roads.maps.First(m => m.name == t.name).GetComponent<Map>().outMapVec);
+                Vector3 exit = t.InverseTransformDirection(Flat(tiles[i].outMapVec));
+                Assert.True(entry == Vector3.forward && exit == prefabExit || entry == -prefabExit && exit == Vector3.back);
             }
         }
     }

@@ -10,10 +10,10 @@ public class TrafficTests
     {
         Play.Level();
         AICar car1 = Car("Car1"), car2 = Car("Car2");
-        Vector3 a = car1.transform.position, b = car2.transform.position;
+        Vector3 start1 = car1.transform.position, start2 = car2.transform.position;
         Assert.Contains("car Car2: (-40.00, 0.00, 75.99) running on RoadB", Play.Do("wait 5", "show"));
-        Assert.True(Vector3.Distance(a + new Vector3(0, 0, 15), car1.transform.position) < 0.1f);
-        Assert.True(Vector3.Distance(b - new Vector3(0, 0, 15), car2.transform.position) < 0.1f);
+        Assert.True(Vector3.Distance(start1 + new Vector3(0, 0, 15), car1.transform.position) < 0.1f);
+        Assert.True(Vector3.Distance(start2 - new Vector3(0, 0, 15), car2.transform.position) < 0.1f);
         Assert.InRange(car2.transform.eulerAngles.y, 179.5f, 180.5f);
         Assert.Equal(0, Host.ExceptionCount);
     }
