@@ -50,11 +50,11 @@ public class Coins : MonoBehaviour
         string result = targetString;
         int separatedCount = 0;
         //find the index of the last '.', if not found, use targetString.Length
-        int firstDotIndex = targetString.LastIndexOf(".");
-        if (-1 == firstDotIndex)
-            firstDotIndex = targetString.Length;
+        int lastDotIndex = targetString.LastIndexOf(".");
+        if (-1 == lastDotIndex)
+            lastDotIndex = targetString.Length;
 
-        for (int i = firstDotIndex - 1; i >= 0; i--)
+        for (int i = lastDotIndex - 1; i >= 0; i--)
         {
             separatedCount++;
             // The i != 0 check stops a leading separator when the digit count is an exact

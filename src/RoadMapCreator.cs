@@ -80,7 +80,7 @@ public class RoadMapCreator : MonoBehaviour
 	}
 
 	[ContextMenu("CreatMap")]
-	private void CrearWorld()
+	private void CreatMap()
 	{
 		Clear();
 		easyCountSave = easyCount;
