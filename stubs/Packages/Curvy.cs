@@ -51,17 +51,7 @@ public class CurvySpline : MonoBehaviour
 
     public bool IsInitialized => ControlPointCount > 1;
 
-    public float Length
-    {
-        get
-        {
-            var positions = Positions();
-            float length = 0;
-            for (int i = 1; i < positions.Count; i++)
-                length += Vector3.Distance(positions[i - 1], positions[i]);
-            return length;
-        }
-    }
+    public float Length => PathLength(Positions());
 
     public void RefreshImmediately(bool controlPoints, bool segments, bool skipIfInitialized)
     {
@@ -134,9 +124,7 @@ public class CurvySpline : MonoBehaviour
     {
         segment = -1;
         fraction = 0;
-        float length = 0;
-        for (int i = 1; i < positions.Count; i++)
-            length += Vector3.Distance(positions[i - 1], positions[i]);
+        float length = PathLength(positions);
         if (length <= 0)
             return false;
         float rest = Mathf.Clamp01(tf) * length;
@@ -152,6 +140,14 @@ public class CurvySpline : MonoBehaviour
             rest -= d;
         }
         return true;
+    }
+
+    static float PathLength(List<Vector3> positions)
+    {
+        float length = 0;
+        for (int i = 1; i < positions.Count; i++)
+            length += Vector3.Distance(positions[i - 1], positions[i]);
+        return length;
     }
 
     static float Clamp(float tf, CurvyClamping clamping) =>
